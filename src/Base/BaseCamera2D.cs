@@ -106,7 +106,7 @@ namespace Base
 			ZoomCamera( cam.orthographicSize + zoomStep * n, time);
 		}
 
-		public virtual void ZoomCamera( float newZoom, float time )
+		public virtual void ZoomCamera( float newZoom, float time = 0.5f )
 		{
 			if ( canZoom)
 			{
@@ -131,7 +131,7 @@ namespace Base
 			}
 		}
 
-		public virtual void MoveCamera( Vector2 newPos, float time )
+		public virtual void MoveCamera( Vector2 newPos, float time = 0.5f )
 		{
 			if ( canMove )
 			{
