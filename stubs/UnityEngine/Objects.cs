@@ -12,7 +12,8 @@ namespace UnityEngine
 	public class Object
 	{
 		[NonSerialized] internal bool destroyed;
-		public string name;
+		string _name;
+		public virtual string name { get => _name; set => _name = value; }
 
 		public static bool operator ==(Object a, Object b)
 		{
@@ -140,6 +141,7 @@ namespace UnityEngine
 		[NonSerialized] public GameObject gameObject;
 		[NonSerialized] internal bool awoken;
 		public Transform transform => gameObject.transform;
+		public override string name { get => gameObject.name; set => gameObject.name = value; }
 		public string tag => gameObject.tag;
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
 		public Component GetComponent(Type t) => gameObject.GetComponent(t);

@@ -108,9 +108,9 @@ namespace UnityEngine
 	{
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
 		public static bool isEditor { get; set; }
-		/// <summary>Set by Quit; the host stops running frames.</summary>
+		/// <summary>Set by Quit; the host stops running frames. Saved values are written on quitting.</summary>
 		public static bool quitRequested;
-		public static void Quit() { quitRequested = true; Console.WriteLine("quit"); }
+		public static void Quit() { quitRequested = true; PlayerPrefs.Save(); Console.WriteLine("quit"); }
 	}
 
 	public static class SleepTimeout { public const int NeverSleep = -1, SystemSetting = -2; }
