@@ -33,7 +33,7 @@ namespace Game
 		{
 			base.Update();
 
-			if(levelMusic != null && musicAudioSource.isPlaying && !musicAudioSource.loop && musicAudioSource.time > musicAudioSource.clip.length-3)
+			if(levelMusic != null && musicAudioSource.isPlaying && !musicAudioSource.loop && musicAudioSource.time > musicAudioSource.clip.length-3 && musicAudioSource.clip == levelMusic[(nextSong + levelMusic.Count - 1) % levelMusic.Count])
 				PlayLevelMusic();
 		}
 
