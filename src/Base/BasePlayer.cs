@@ -212,8 +212,8 @@ namespace Base{
 				var sizeZ = boxCollider.bounds.size.z * 4 / 10;
 				collidingUp = Physics.CheckBox(new Vector3 (centerX, maxY + collideBoxOffset, centerZ), new Vector3 (sizeX, collideBoxHalfSize, sizeZ), Quaternion.identity, collideLayerMask);
 				collidingDown = Physics.CheckBox(new Vector3 (centerX, minY - collideBoxOffset, centerZ), new Vector3 (sizeX, collideBoxHalfSize, sizeZ), Quaternion.identity, collideLayerMask);
-				collidingLeft = Physics.CheckBox(new Vector3 (minX - collideBoxOffset, centerY, centerZ), new Vector3 (collideBoxHalfSize, sizeX, sizeZ), Quaternion.identity, collideLayerMask);
-				collidingRight = Physics.CheckBox(new Vector3 (maxX + collideBoxOffset, centerY, centerZ), new Vector3 (collideBoxHalfSize, sizeX, sizeZ), Quaternion.identity, collideLayerMask);
+				collidingLeft = Physics.CheckBox(new Vector3 (minX - collideBoxOffset, centerY, centerZ), new Vector3 (collideBoxHalfSize, sizeY, sizeZ), Quaternion.identity, collideLayerMask);
+				collidingRight = Physics.CheckBox(new Vector3 (maxX + collideBoxOffset, centerY, centerZ), new Vector3 (collideBoxHalfSize, sizeY, sizeZ), Quaternion.identity, collideLayerMask);
 				collidingFront = Physics.CheckBox(new Vector3 (centerX, centerY, minZ - collideBoxOffset), new Vector3 (sizeX, sizeY, collideBoxHalfSize), Quaternion.identity, collideLayerMask);
 				collidingBack = Physics.CheckBox(new Vector3 (centerX, centerY, maxZ + collideBoxOffset), new Vector3 (sizeX, sizeY, collideBoxHalfSize), Quaternion.identity, collideLayerMask);
 			} else if (capsuleCollider != null) {
@@ -231,8 +231,8 @@ namespace Base{
 				var sizeZ = capsuleCollider.bounds.size.z * 4 / 10;
 				collidingUp = Physics.CheckBox(new Vector3 (centerX, maxY + collideBoxOffset, centerZ), new Vector3 (sizeX, collideBoxHalfSize, sizeZ), Quaternion.identity, collideLayerMask);
 				collidingDown = Physics.CheckBox(new Vector3 (centerX, minY - collideBoxOffset, centerZ), new Vector3 (sizeX, collideBoxHalfSize, sizeZ), Quaternion.identity, collideLayerMask);
-				collidingLeft = Physics.CheckBox(new Vector3 (minX - collideBoxOffset, centerY, centerZ), new Vector3 (collideBoxHalfSize, sizeX, sizeZ), Quaternion.identity, collideLayerMask);
-				collidingRight = Physics.CheckBox(new Vector3 (maxX + collideBoxOffset, centerY, centerZ), new Vector3 (collideBoxHalfSize, sizeX, sizeZ), Quaternion.identity, collideLayerMask);
+				collidingLeft = Physics.CheckBox(new Vector3 (minX - collideBoxOffset, centerY, centerZ), new Vector3 (collideBoxHalfSize, sizeY, sizeZ), Quaternion.identity, collideLayerMask);
+				collidingRight = Physics.CheckBox(new Vector3 (maxX + collideBoxOffset, centerY, centerZ), new Vector3 (collideBoxHalfSize, sizeY, sizeZ), Quaternion.identity, collideLayerMask);
 				collidingFront = Physics.CheckBox(new Vector3 (centerX, centerY, minZ - collideBoxOffset), new Vector3 (sizeX, sizeY, collideBoxHalfSize), Quaternion.identity, collideLayerMask);
 				collidingBack = Physics.CheckBox(new Vector3 (centerX, centerY, maxZ + collideBoxOffset), new Vector3 (sizeX, sizeY, collideBoxHalfSize), Quaternion.identity, collideLayerMask);
 			} else if (sphereCollider != null) {
@@ -250,8 +250,8 @@ namespace Base{
 				var sizeZ = sphereCollider.bounds.size.z * 4 / 10;
 				collidingUp = Physics.CheckBox(new Vector3 (centerX, maxY + collideBoxOffset, centerZ), new Vector3 (sizeX, collideBoxHalfSize, sizeZ), Quaternion.identity, collideLayerMask);
 				collidingDown = Physics.CheckBox(new Vector3 (centerX, minY - collideBoxOffset, centerZ), new Vector3 (sizeX, collideBoxHalfSize, sizeZ), Quaternion.identity, collideLayerMask);
-				collidingLeft = Physics.CheckBox(new Vector3 (minX - collideBoxOffset, centerY, centerZ), new Vector3 (collideBoxHalfSize, sizeX, sizeZ), Quaternion.identity, collideLayerMask);
-				collidingRight = Physics.CheckBox(new Vector3 (maxX + collideBoxOffset, centerY, centerZ), new Vector3 (collideBoxHalfSize, sizeX, sizeZ), Quaternion.identity, collideLayerMask);
+				collidingLeft = Physics.CheckBox(new Vector3 (minX - collideBoxOffset, centerY, centerZ), new Vector3 (collideBoxHalfSize, sizeY, sizeZ), Quaternion.identity, collideLayerMask);
+				collidingRight = Physics.CheckBox(new Vector3 (maxX + collideBoxOffset, centerY, centerZ), new Vector3 (collideBoxHalfSize, sizeY, sizeZ), Quaternion.identity, collideLayerMask);
 				collidingFront = Physics.CheckBox(new Vector3 (centerX, centerY, minZ - collideBoxOffset), new Vector3 (sizeX, sizeY, collideBoxHalfSize), Quaternion.identity, collideLayerMask);
 				collidingBack = Physics.CheckBox(new Vector3 (centerX, centerY, maxZ + collideBoxOffset), new Vector3 (sizeX, sizeY, collideBoxHalfSize), Quaternion.identity, collideLayerMask);
 			} else {
