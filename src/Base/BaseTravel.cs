@@ -34,9 +34,9 @@ namespace Base
 							EndTravel ();
 						}
 					} else {
-						speedX = dir.x / (totalTime - currentTime);
-						speedY = dir.y / (totalTime - currentTime);
-						speedZ = dir.z / (totalTime - currentTime);
+						speedX = dir.x / Mathf.Max (totalTime - currentTime + (useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime), useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime);
+						speedY = dir.y / Mathf.Max (totalTime - currentTime + (useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime), useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime);
+						speedZ = dir.z / Mathf.Max (totalTime - currentTime + (useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime), useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime);
 
 						SetPos (transform.position.x + speedX * (useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime), transform.position.y + speedY * (useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime), transform.position.z + speedZ * (useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime));
 						if (currentTime >= totalTime) {

@@ -56,8 +56,8 @@ public class BaseTravel2D : BaseMonoBehaviour {
                     }
                 } else {
                     //Wyznaczanie speedX i speedY co klatę, żeby zawsze dostosowało się do target.
-                    this.speedX = playerDir.x / (this.totalTime - this.currentTime);
-                    this.speedY = playerDir.y / (this.totalTime - this.currentTime);
+                    this.speedX = playerDir.x / Mathf.Max(this.totalTime - this.currentTime + Time.deltaTime, Time.deltaTime);
+                    this.speedY = playerDir.y / Mathf.Max(this.totalTime - this.currentTime + Time.deltaTime, Time.deltaTime);
                     this.SetPosXY(this.transform.position.x + this.speedX * Time.deltaTime,
                         this.transform.position.y + this.speedY * Time.deltaTime, false);
                     if (this.currentTime >= this.totalTime) {

@@ -112,7 +112,9 @@ namespace UnityEngine
 		public Vector3 extents => size * 0.5f;
 		public Vector3 min => center - extents;
 		public Vector3 max => center + extents;
-		public bool Intersects(Bounds o) => min.x <= o.max.x && max.x >= o.min.x && min.y <= o.max.y && max.y >= o.min.y && min.z <= o.max.z && max.z >= o.min.z;
+		/// <summary>Overlap with some room in each axis (a flat box counts in its own plane); touching edges do not overlap.</summary>
+		public bool Intersects(Bounds o) => Overlap(min.x, max.x, o.min.x, o.max.x) && Overlap(min.y, max.y, o.min.y, o.max.y) && Overlap(min.z, max.z, o.min.z, o.max.z);
+		static bool Overlap(float aMin, float aMax, float bMin, float bMax) => aMin == aMax || bMin == bMax ? aMin <= bMax && bMin <= aMax : aMin < bMax && bMin < aMax;
 	}
 
 	public struct Rect
