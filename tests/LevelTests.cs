@@ -87,6 +87,8 @@ namespace Tests
 			float start = sword.transform.position.x;
 			Play.Run("wait 5");
 			Assert.True(sword.transform.position.x > start + 1);
+			MiniMapUnit marker = Object.FindObjectOfType<MiniMapUnit>();
+			Assert.Equal(sword.transform.position.x * LevelConfig.minimap_length / level.mapLength, marker.transform.localPosition.x, 1);
 			Play.Run("wait 60");
 			Assert.True(tower.health < LevelConfig.tower_health);
 		}
@@ -156,6 +158,9 @@ namespace Tests
 			Assert.True(sword.health < LevelConfig.sword_health);
 			Assert.Equal(LevelConfig.units_capacityStart + LevelConfig.units_capacityTower, level.player2Castle.Capacity());
 
+			level.player2Castle.TakeDamage(10);
+			Play.Run("wait 10");
+			Assert.Equal(90 + 10 * LevelConfig.castle_health * LevelConfig.castle_regeneration, level.player2Castle.health, 2);
 			tower.TakeDamage(1000);
 			Play.Run("wait 0.1");
 			Assert.True(tower.fallen);
