@@ -263,6 +263,13 @@ namespace Tests
 			Stage.Wait(0.2f);
 			Assert.Equal(7.5f, cam.orthographicSize, 2);
 
+			camera2D.canPinch = true;
+			Input.SetTouches(new Touch { fingerId = 0, position = new Vector2(600, 360), phase = TouchPhase.Began }, new Touch { fingerId = 1, position = new Vector2(680, 360), phase = TouchPhase.Began });
+			Stage.Wait(0.01f);
+			Input.SetTouches(new Touch { fingerId = 0, position = new Vector2(500, 360), phase = TouchPhase.Moved }, new Touch { fingerId = 1, position = new Vector2(780, 360), phase = TouchPhase.Moved });
+			Stage.Wait(0.01f);
+			Assert.Equal(7.5f - 200f / 720 * 0.5f, cam.orthographicSize, 2);
+
 			GameObject button = Stage.Make("Target", typeof(BoxCollider2D), typeof(Listener));
 			button.transform.position = cam.ScreenToWorldPoint(new Vector3(640, 360));
 			Stage.Wait(0.1f);

@@ -254,7 +254,7 @@ namespace UnityEngine
 			for (Type t = src.GetType(); t != typeof(Component) && t != null; t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.Attributes.HasFlag(FieldAttributes.NotSerialized) || f.IsInitOnly) continue;
+					if (f.GetCustomAttribute<NonSerializedAttribute>() != null || f.IsInitOnly) continue;
 					bool own = t.Assembly == typeof(Engine).Assembly;
 					if (!own && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
 					if (!own && !Serializable(f.FieldType)) continue;
