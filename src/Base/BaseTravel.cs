@@ -34,9 +34,10 @@ namespace Base
 							EndTravel ();
 						}
 					} else {
-						speedX = dir.x / Mathf.Max (totalTime - currentTime + (useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime), useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime);
-						speedY = dir.y / Mathf.Max (totalTime - currentTime + (useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime), useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime);
-						speedZ = dir.z / Mathf.Max (totalTime - currentTime + (useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime), useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime);
+						float step = useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime;
+						speedX = dir.x / Mathf.Max (totalTime - currentTime + step, step);
+						speedY = dir.y / Mathf.Max (totalTime - currentTime + step, step);
+						speedZ = dir.z / Mathf.Max (totalTime - currentTime + step, step);
 
 						SetPos (transform.position.x + speedX * (useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime), transform.position.y + speedY * (useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime), transform.position.z + speedZ * (useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime));
 						if (currentTime >= totalTime) {
