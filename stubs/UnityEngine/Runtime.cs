@@ -17,7 +17,6 @@ namespace UnityEngine
 		public static float unscaledDeltaTime { get; private set; }
 		public static float time { get; private set; }
 		public static float unscaledTime { get; private set; }
-		public static float realtimeSinceStartup => unscaledTime;
 		internal static void Advance(float dt)
 		{
 			unscaledDeltaTime = dt;
@@ -35,7 +34,7 @@ namespace UnityEngine
 	/// <summary>Input for one frame, set by the host before it runs the frame.</summary>
 	public static class Input
 	{
-		static HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>(), tapped = new HashSet<KeyCode>();
+		static HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), tapped = new HashSet<KeyCode>();
 		static bool[] mouseHeld = new bool[3], mouseDown = new bool[3], mouseUp = new bool[3];
 		static List<Touch> touches = new List<Touch>();
 		public static Vector3 mousePosition;
@@ -43,14 +42,13 @@ namespace UnityEngine
 
 		public static bool GetKey(KeyCode k) => held.Contains(k);
 		public static bool GetKeyDown(KeyCode k) => down.Contains(k);
-		public static bool GetKeyUp(KeyCode k) => up.Contains(k);
 		public static bool GetMouseButton(int b) => mouseHeld[b];
 		public static bool GetMouseButtonDown(int b) => mouseDown[b];
 		public static bool GetMouseButtonUp(int b) => mouseUp[b];
 		public static int touchCount => touches.Count;
 		public static Touch GetTouch(int i) => touches[i];
 
-		/// <summary>The key goes down this frame and up the next.</summary>
+		/// <summary>The key is down for this frame.</summary>
 		public static void PressKey(KeyCode k) { held.Add(k); down.Add(k); tapped.Add(k); }
 		public static void SetMouseButton(int b, bool pressed)
 		{
@@ -62,14 +60,14 @@ namespace UnityEngine
 
 		internal static void EndFrame()
 		{
-			down.Clear(); up.Clear();
-			foreach (KeyCode k in tapped) { held.Remove(k); up.Add(k); }
+			down.Clear();
+			foreach (KeyCode k in tapped) held.Remove(k);
 			tapped.Clear();
 			mouseDown = new bool[3]; mouseUp = new bool[3];
 			touches.Clear();
 			mouseScrollDelta = Vector2.zero;
 		}
-		internal static void Clear() { EndFrame(); held.Clear(); up.Clear(); mouseHeld = new bool[3]; }
+		internal static void Clear() { EndFrame(); held.Clear(); mouseHeld = new bool[3]; }
 	}
 
 	/// <summary>Saved values; Save writes them to the file named by Load, a line each.</summary>
@@ -84,22 +82,20 @@ namespace UnityEngine
 			values.Clear();
 			if (file == null || !File.Exists(file)) return;
 			foreach (string[] p in File.ReadAllLines(file).Select(l => l.Split('\t')).Where(p => p.Length == 3))
-				values[p[0]] = p[1] == "i" ? int.Parse(p[2]) : p[1] == "f" ? float.Parse(p[2], CultureInfo.InvariantCulture) : (object)p[2];
+				values[p[0]] = p[1] == "i" ? int.Parse(p[2]) : (object)float.Parse(p[2], CultureInfo.InvariantCulture);
 		}
 		public static void Save()
 		{
 			if (path == null) return;
-			File.WriteAllLines(path, values.Select(kv => kv.Key + "\t" + (kv.Value is int ? "i" : kv.Value is float ? "f" : "s") + "\t"
+			File.WriteAllLines(path, values.Select(kv => kv.Key + "\t" + (kv.Value is int ? "i" : "f") + "\t"
 				+ Convert.ToString(kv.Value, CultureInfo.InvariantCulture)));
 		}
 		public static bool HasKey(string key) => values.ContainsKey(key);
 		public static void DeleteAll() => values.Clear();
 		public static void SetInt(string key, int v) => values[key] = v;
 		public static void SetFloat(string key, float v) => values[key] = v;
-		public static void SetString(string key, string v) => values[key] = v;
 		public static int GetInt(string key, int d = 0) => values.TryGetValue(key, out object v) && v is int i ? i : d;
 		public static float GetFloat(string key, float d = 0) => values.TryGetValue(key, out object v) && v is float f ? f : d;
-		public static string GetString(string key, string d = "") => values.TryGetValue(key, out object v) && v is string s ? s : d;
 	}
 
 	public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer }
@@ -119,11 +115,6 @@ namespace UnityEngine
 	{
 		public static int width = 1280, height = 720;
 		public static int sleepTimeout = SleepTimeout.SystemSetting;
-	}
-
-	public static class Debug
-	{
-		public static void Log(object message) => Console.WriteLine(message);
 	}
 
 	public class Camera : Behaviour
@@ -158,7 +149,7 @@ namespace UnityEngine
 	public class BoxCollider2D : Collider2D { public Vector2 size = Vector2.one; protected override Vector2 LocalSize => size; }
 	public class CircleCollider2D : Collider2D { public float radius = 0.5f; protected override Vector2 LocalSize => new Vector2(radius * 2, radius * 2); }
 	public class CapsuleCollider2D : Collider2D { public Vector2 size = new Vector2(0.5f, 1); protected override Vector2 LocalSize => size; }
-	public class Rigidbody2D : Component { public bool isKinematic; public Vector2 velocity; }
+	public class Rigidbody2D : Component { public bool isKinematic; }
 
 	public abstract class Collider : Behaviour
 	{
@@ -176,7 +167,7 @@ namespace UnityEngine
 	public class BoxCollider : Collider { public Vector3 size = Vector3.one; protected override Vector3 LocalSize => size; }
 	public class SphereCollider : Collider { public float radius = 0.5f; protected override Vector3 LocalSize => Vector3.one * radius * 2; }
 	public class CapsuleCollider : Collider { public float radius = 0.5f, height = 2; protected override Vector3 LocalSize => new Vector3(radius * 2, height, radius * 2); }
-	public class Rigidbody : Component { public bool isKinematic; public Vector3 velocity; }
+	public class Rigidbody : Component { public bool isKinematic; }
 
 	public struct RaycastHit2D
 	{
@@ -306,7 +297,6 @@ namespace UnityEngine
 		public void SetInteger(string n, int v) => ints[n] = v;
 		public int GetInteger(string n) => ints.TryGetValue(n, out int v) ? v : 0;
 		public void SetTrigger(string n) => triggers.Add(n);
-		public bool IsTriggerSet(string n) => triggers.Contains(n);
 		public void Rebind() => triggers.Clear();
 	}
 

@@ -10,7 +10,6 @@ namespace UnityEngine
 	{
 		public float alpha = 1;
 		public bool interactable = true;
-		public bool blocksRaycasts = true;
 	}
 }
 
