@@ -151,17 +151,11 @@ namespace Game {
 			}
 		}
 
-		void ShowSpell(GameObject spellPrefab) {
-			GameObject spell = Instantiate(spellPrefab);
-			spell.transform.parent = UnitsLogic.instance.transform;
-			spell.transform.position = transform.position;
-		}
-
 		/// <summary>
 		/// Own living units move and attack faster for boost_time.
 		/// </summary>
 		void CastBoost() {
-			ShowSpell(LevelLogic.instance.spellBoostPrefab);
+			ShowEffect(LevelLogic.instance.spellBoostPrefab);
 			foreach (Target t in LevelLogic.instance.targets) {
 				Unit unit = t as Unit;
 				if (unit != null && unit.castle == this && unit.health > 0) {
@@ -179,7 +173,7 @@ namespace Game {
 		/// Enemy living units lose storm_percent of their maximum health.
 		/// </summary>
 		void CastStorm() {
-			ShowSpell(LevelLogic.instance.spellStormPrefab);
+			ShowEffect(LevelLogic.instance.spellStormPrefab);
 			foreach (Target t in LevelLogic.instance.targets.ToArray()) {
 				Unit unit = t as Unit;
 				if (unit != null && unit.castle != this && unit.health > 0) {

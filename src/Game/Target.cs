@@ -128,6 +128,15 @@ namespace Game {
 			return false;
 		}
 
+		/// <summary>
+		/// Shows an effect where this target stands, kept with the level's units.
+		/// </summary>
+		protected void ShowEffect(GameObject effectPrefab) {
+			GameObject effect = Instantiate(effectPrefab);
+			effect.transform.parent = UnitsLogic.instance.transform;
+			effect.transform.position = transform.position;
+		}
+
 		public void MoveToGround() {
 			SetPosY(offset);
 		}

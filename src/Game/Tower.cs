@@ -34,12 +34,6 @@ namespace Game {
 			base.Awake();
 		}
 
-		void ShowEffect(GameObject effectPrefab) {
-			GameObject effect = Instantiate(effectPrefab);
-			effect.transform.parent = UnitsLogic.instance.transform;
-			effect.transform.position = transform.position;
-		}
-
 		void Update() {
 			if (!fallen && health <= 0) {
 				fallen = true;
