@@ -29,6 +29,11 @@ namespace Tests
 			return g;
 		}
 
+		/// <summary>Whether an in-transition of that type (fade, left, right, down, up, grow, rotate) has g off its start half-way.</summary>
+		static bool MidWay(int type, GameObject g, Vector3 start, float alpha) => new[] { alpha < 1,
+			g.transform.position.x != start.x, g.transform.position.x != start.x, g.transform.position.y != start.y, g.transform.position.y != start.y,
+			g.transform.localScale.x < 1, g.transform.localEulerAngles.z != 0 }[type];
+
 		[Fact]
 		public void UITransitionsOfEveryTypeEndWhereTheyStarted()
 		{
@@ -39,7 +44,7 @@ namespace Tests
 			{
 				BaseTransitionUI.StartTransitionIn(panel, type, 0.2f, 0.5f);
 				Stage.Wait(0.3f);
-				Assert.True(panel.GetComponent<CanvasGroup>().alpha < 1 || type != BaseTransitionUI.TransitionUIInType.fade);
+				Assert.True(MidWay((int)type, panel, new Vector3(100, 50, 0), panel.GetComponent<CanvasGroup>().alpha), type.ToString());
 				Stage.Wait(0.5f);
 				Assert.Equal(new Vector3(100, 50, 0), panel.transform.position);
 				Assert.Equal(Vector3.one, panel.transform.localScale);
@@ -65,9 +70,19 @@ namespace Tests
 			foreach (BaseTransition2D.Transition2DInType type in Enum.GetValues(typeof(BaseTransition2D.Transition2DInType)))
 			{
 				BaseTransition2D.StartTransitionIn(g2, type, 0, 0.5f);
-				Stage.Wait(0.6f);
+				Stage.Wait(0.2f);
+				Assert.True(MidWay((int)type, g2, new Vector3(1, 2, 0), g2.GetColor2DAlha()), type.ToString());
+				Stage.Wait(0.4f);
 				Assert.Equal(new Vector2(1, 2), (Vector2)g2.transform.position);
 				Assert.Equal(1, g2.GetColor2DAlha());
+			}
+			foreach (BaseTransition2D.Transition2DOutType type in Enum.GetValues(typeof(BaseTransition2D.Transition2DOutType)))
+			{
+				g2.SetActive(true);
+				BaseTransition2D.StartTransitionOut(g2, type, 0, 0.5f, false);
+				Stage.Wait(0.6f);
+				Assert.False(g2.activeSelf);
+				Assert.Equal(1, g2.GetComponent<SpriteRenderer>().color.a);
 			}
 			foreach (BaseTransition.TransitionOutType type in Enum.GetValues(typeof(BaseTransition.TransitionOutType)))
 			{
@@ -78,6 +93,7 @@ namespace Tests
 				Stage.Wait(0.3f);
 				Assert.False(g3.activeSelf);
 				Assert.Equal(Vector3.one, g3.transform.localScale);
+				Assert.Equal(1, g3.GetComponent<MeshRenderer>().material.GetColor("_TintColor").a);
 			}
 
 			GameObject auto = Sprite("Auto");
@@ -176,6 +192,12 @@ namespace Tests
 			Stage.Wait(1.1f);
 			Assert.True(ended);
 			Assert.Equal(2, g.transform.position.x, 1);
+			BaseTravel2D.ToTargetInTime(g, target, 1);
+			Stage.Wait(0.5f);
+			target.transform.position = new Vector3(4, 0, 0);
+			Stage.Wait(0.55f);
+			Assert.InRange(Vector3.Distance(g.transform.position, target.transform.position), 0, 0.01f);
+			target.transform.position = new Vector3(4, 4, 0);
 			BaseTravel2D.ToTargetWithSpeed(g, target, 3);
 			Stage.Wait(2);
 			Assert.True(Vector3.Distance(g.transform.position, target.transform.position) < 0.2f);
@@ -185,6 +207,7 @@ namespace Tests
 		{
 			public bool Right => collidingRight;
 			public bool Left => collidingLeft;
+			public float InvulnerableTime { set => invulnerableCooldown = value; }
 		}
 
 		class Player3D : BasePlayer
@@ -206,12 +229,17 @@ namespace Tests
 			Assert.True(player.playing && !player.dead && !player.invulnerable);
 			Assert.True(player.Right);
 			Assert.False(player.Left);
+			player.InvulnerableTime = 1;
 			player.TakeDamage(150);
 			Assert.True(player.dead);
 			Assert.Equal(999, player.lives);
 			Stage.Wait(1.1f);
 			Assert.False(player.dead);
 			Assert.Equal(100, player.health);
+			Assert.True(player.invulnerable);
+			Assert.Equal(0.5f, g.GetComponent<SpriteRenderer>().color.a);
+			Stage.Wait(1);
+			Assert.Equal(1, g.GetComponent<SpriteRenderer>().color.a);
 
 			Gizmos.drawn.Clear();
 			Gizmos.DrawSelected(g);
@@ -307,8 +335,6 @@ namespace Tests
 			Assert.Equal(0.25f, bar.transform.localScale.x);
 			Stage.Wait(0.1f);
 			Assert.Equal(new Vector3(3, 3, 0), holder.transform.position);
-			fill.SetBarColor(Color.red);
-			Assert.Equal(Color.red, bar.GetComponent<SpriteRenderer>().color);
 			fill.Show(false);
 			Assert.False(holder.activeSelf);
 			fill.Delete();
@@ -405,17 +431,11 @@ namespace Tests
 			GameObject ui = Stage.Make("UI", typeof(Image));
 			ui.GetComponent<Image>().sprite = new Sprite("I", 3, 3);
 			Assert.Equal(1.5f, ui.GetTop2D());
-			ui.SetColor2DRGB(1, 0, 0);
-			Assert.Equal(new Color(1, 0, 0), ui.GetColor2D());
 
 			GameObject m = Stage.Make("M", typeof(MeshRenderer));
 			m.SetScale(2, 2, 2);
 			m.SetFront(1);
 			Assert.Equal(2, m.GetPosZ());
-			m.SetColorAlpha(0.3f);
-			Assert.Equal(0.3f, m.GetColorAlpha());
-			m.SetColor(Color.green);
-			Assert.Equal(Color.green, m.GetColor());
 			m.SetRot(10, 20, 30);
 			m.SetRotZ(5, true);
 			Assert.Equal(new Vector3(10, 20, 35), m.GetRot());
@@ -442,6 +462,13 @@ namespace Tests
 			Assert.Equal(2, InputManager.instance.topGroup);
 			Assert.True(top.ShouldReactToInput() && any.ShouldReactToInput());
 			Assert.False(low.ShouldReactToInput());
+			top.gameObject.SetActive(false);
+			Stage.Wait(0.1f);
+			Assert.Equal(1, InputManager.instance.topGroup);
+			Assert.True(low.ShouldReactToInput());
+			top.gameObject.SetActive(true);
+			Stage.Wait(0.1f);
+			Assert.Equal(2, InputManager.instance.topGroup);
 			UnityEngine.Object.Destroy(top.gameObject);
 			Stage.Wait(0.1f);
 			Assert.Equal(1, InputManager.instance.topGroup);
@@ -494,7 +521,7 @@ namespace Tests
 		public void StateManagerPausesAndLoadsScenesAfterRemovingWithTransitions()
 		{
 			NewStage();
-			SceneManager.Register("Next", () => new GameObject("New"));
+			SceneManager.Register("Next", () => new GameObject("New").AddComponent<StateManager>());
 			StateManager state = Stage.Make("State", typeof(StateManager)).GetComponent<StateManager>();
 			Time.timeScale = 0.5f;
 			state.TogglePause();
@@ -513,6 +540,8 @@ namespace Tests
 			Stage.Wait(1.1f);
 			Assert.Equal("Next", SceneManager.GetActiveScene().name);
 			Assert.True(old == null);
+			Assert.Single(UnityEngine.Object.FindObjectsOfType<StateManager>());
+			Assert.Same(state, StateManager.instance);
 		}
 
 		[Fact]

@@ -192,7 +192,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void TheComputerTrainsByItselfAtItsHandicap()
+		public void TheComputerTrainsForCastleTwoAndFreeSpawnForCastleOneInStoryFour()
 		{
 			LevelLogic level = Play.Level(GameMode.Quick, 1);
 			Play.Run("wait 30");

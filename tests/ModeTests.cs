@@ -104,17 +104,22 @@ namespace Tests
 		}
 
 		[Fact]
-		public void LevelMusicRotatesBeforeATrackEnds()
+		public void LevelMusicRotatesBeforeATrackEndsIsMutedWhilePausedAndGivesWayToTheMenuMusic()
 		{
-			Play.Level(GameMode.Versus, 2);
+			Play.Level(GameMode.Story, 1);
+			Play.Run("wait 0.5", "press Pause", "wait 1");
+			Assert.Contains("(muted)", Play.Screen);
 			AudioSource music = SoundManager.instance.GetComponent<AudioSource>();
-			Play.Run("wait 2");
+			Play.Run("press Resume", "wait 2");
 			string first = music.clip.name;
 			Assert.StartsWith("LevelMusic", first);
 			music.time = music.clip.length - 3.1f;
 			Play.Run("wait 0.2", "wait 2");
 			Assert.NotEqual(first, music.clip.name);
 			Assert.StartsWith("LevelMusic", music.clip.name);
+			Play.Run("press Pause", "wait 1", "press Exit", "wait 4");
+			Assert.Equal("Map", Play.Scene);
+			Assert.Contains("music: MenuMusic" + System.Environment.NewLine, Play.Screen);
 		}
 
 		[Fact]

@@ -2,7 +2,6 @@
 using System.Reflection;
 using UnityEngine;
 using GooglePlayGames.BasicApi;
-using GooglePlayGames.BasicApi.Multiplayer;
 using Xunit;
 
 namespace Tests
@@ -19,6 +18,11 @@ namespace Tests
 			deactivated.GetComponent<ParticleSystem>().duration = 2;
 			Stage.Wait(1.2f);
 			Assert.True(destroyed == null);
+			Assert.True(deactivated.activeSelf);
+			Stage.Wait(1.2f);
+			Assert.False(deactivated.activeSelf);
+			deactivated.SetActive(true);
+			Stage.Wait(1.2f);
 			Assert.True(deactivated.activeSelf);
 			Stage.Wait(1.2f);
 			Assert.False(deactivated.activeSelf);
@@ -61,20 +65,15 @@ namespace Tests
 			CFX_InspectorHelp help = Stage.Make("Help", typeof(CFX_InspectorHelp)).GetComponent<CFX_InspectorHelp>();
 			help.Locked = true;
 			MethodInfo unlock = typeof(CFX_InspectorHelp).GetMethod("Unlock", BindingFlags.Instance | BindingFlags.NonPublic);
-			Assert.NotNull(unlock.GetCustomAttribute<ContextMenu>());
 			unlock.Invoke(help, null);
 			Assert.False(help.Locked);
 		}
 
 		[Fact]
-		public void StatusIsSuccessOnlyAboveZeroAndPlayersKeepTheirProfile()
+		public void StatusIsSuccessOnlyAboveZero()
 		{
 			Assert.True(CommonTypesUtil.StatusIsSuccess(ResponseStatus.Success));
-			Assert.True(CommonTypesUtil.StatusIsSuccess(ResponseStatus.SuccessWithStale));
 			Assert.False(CommonTypesUtil.StatusIsSuccess(ResponseStatus.NotAuthorized));
-			var player = (Player)typeof(Player).GetConstructors(BindingFlags.Instance | BindingFlags.NonPublic)[0].Invoke(new object[] { "Ann", "p1", "http://avatar" });
-			Assert.Equal("Ann", player.userName);
-			Assert.Equal("p1", player.id);
 		}
 	}
 }

@@ -106,12 +106,12 @@ namespace Base
           if (invulnerable && currentInvulnerableCooldown <= 0)
           {
             invulnerable = false;
-            SetColorAlpha(1f, false);
+            SetColor2DAlpha(1f, false);
           }
           else if (invulnerable)
           {
             currentInvulnerableCooldown -= Time.deltaTime;
-            SetColorAlpha(0.5f, false);
+            SetColor2DAlpha(0.5f, false);
           }
 
           //Listen for Inputs

@@ -169,7 +169,7 @@ namespace Base
                 StopCoroutine("ChangeMusic");
                 StopCoroutine("FadeOutMusic");
                 StopCoroutine("FadeInMusic");
-                ChangeMusicData changeMusicData = new ChangeMusicData(music, volume * (muteMusic ? 0 : 1), loop);
+                ChangeMusicData changeMusicData = new ChangeMusicData(music, volume, loop);
                 if (musicAudioSource.isPlaying)
                 {
                     StartCoroutine("ChangeMusic", changeMusicData);
@@ -203,12 +203,12 @@ namespace Base
             musicAudioSource.Play();
             musicAudioSource.volume = 0;
             float delta = changeMusicData.volume;
-            while (musicAudioSource.isPlaying && musicAudioSource.volume < changeMusicData.volume)
+            while (musicAudioSource.isPlaying && !muteMusic && musicAudioSource.volume < changeMusicData.volume)
             {
                 musicAudioSource.volume += delta * 0.1f;
                 yield return new WaitForSecondsRealtime(0.1f);
             }
-            musicAudioSource.volume = changeMusicData.volume;
+            musicAudioSource.volume = muteMusic ? 0 : changeMusicData.volume;
         }
         public virtual void StopMusic()
         {

@@ -7,20 +7,13 @@ namespace GooglePlayGames
 	public class PlayGamesPlatform
 	{
 		public static bool DebugLogEnabled;
-		internal static BasicApi.PlayGamesClientConfiguration configuration;
-		public static void InitializeInstance(BasicApi.PlayGamesClientConfiguration config) => configuration = config;
+		public static void InitializeInstance(BasicApi.PlayGamesClientConfiguration config) { }
 		public static void Activate() => Console.WriteLine("play games activated");
 	}
 
 	public class PlayGamesUserProfile
 	{
-		public string userName { get; }
-		public string id { get; }
-		public string avatarUrl { get; }
-		internal protected PlayGamesUserProfile(string displayName, string playerId, string avatarUrl)
-		{
-			userName = displayName; id = playerId; this.avatarUrl = avatarUrl;
-		}
+		internal protected PlayGamesUserProfile(string displayName, string playerId, string avatarUrl) { }
 	}
 }
 
@@ -30,10 +23,7 @@ namespace GooglePlayGames.BasicApi
 	public enum ResponseStatus
 	{
 		Success = 1,
-		SuccessWithStale = 2,
-		InternalError = -1,
-		NotAuthorized = -2,
-		Timeout = -3
+		NotAuthorized = -2
 	}
 
 	public class PlayGamesClientConfiguration

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's player loop: the host (the example) calls Engine.Frame, which
-// runs Start, FixedUpdate, Update, coroutines and LateUpdate for the active, enabled behaviours of
+// runs Start, FixedUpdate, Update and coroutines for the active, enabled behaviours of
 // the loaded scene, then the destroys and the scene switch that the frame asked for.
 using System;
 using System.Collections;
@@ -17,8 +17,6 @@ namespace UnityEngine
 		static Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 		internal static bool loading;
 		internal static int frame;
-		/// <summary>Exceptions thrown by scripts, logged as the engine does, then kept here.</summary>
-		public static List<Exception> errors = new List<Exception>();
 
 		/// <summary>Keeps a host-built object out of the scene, as a prefab asset: it gets no messages.</summary>
 		public static GameObject Prefab(GameObject g)
@@ -45,7 +43,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (GameObject g in roots.ToList()) DestroyNow(g);
-			roots.Clear(); coroutines.Clear(); toDestroy.Clear(); errors.Clear();
+			roots.Clear(); coroutines.Clear(); toDestroy.Clear();
 			Time.Reset();
 			Input.Clear();
 			SceneManagement.SceneManager.Reset();
@@ -71,18 +69,14 @@ namespace UnityEngine
 			catch (TargetInvocationException e) { Log(e.InnerException); }
 		}
 
-		static void Log(Exception e)
-		{
-			errors.Add(e);
-			Console.Error.WriteLine("Exception: " + e);
-		}
+		static void Log(Exception e) => Console.Error.WriteLine("Exception: " + e);
 
 		internal static void Wake(Component c)
 		{
+			c.OnEngineEnable();
 			if (!c.awoken)
 			{
 				c.awoken = true;
-				c.OnEngineAwake();
 				if (c is MonoBehaviour m) Send(m, "Awake", null);
 			}
 			if (c is MonoBehaviour mb && mb.enabled && !c.destroyed && c.gameObject.activeInHierarchy) Send(mb, "OnEnable", null);
@@ -103,7 +97,7 @@ namespace UnityEngine
 				foreach (Component c in o.components.ToList())
 					if (c is MonoBehaviour m && m.awoken)
 					{
-						if (m.enabled && o.activeSelf) Send(m, "OnDisable", null);
+						if (m.enabled && o.ActiveBelow(g)) Send(m, "OnDisable", null);
 						m.StopAllCoroutines();
 					}
 		}
@@ -198,8 +192,6 @@ namespace UnityEngine
 			foreach (Coroutine c in coroutines.ToList())
 				if (!c.done && !c.owner.destroyed && c.owner.gameObject.activeInHierarchy && Ready(c)) Step(c);
 			coroutines.RemoveAll(c => c.done || c.owner.destroyed);
-			foreach (MonoBehaviour b in live())
-				if (b.started && b.isActiveAndEnabled) Send(b, "LateUpdate", null);
 			foreach (GameObject g in SceneObjects().ToList())
 				if (g.activeInHierarchy)
 					foreach (Component c in g.components.ToList()) c.OnEngineFrame();

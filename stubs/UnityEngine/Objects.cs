@@ -45,7 +45,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+	public enum SendMessageOptions { DontRequireReceiver }
 
 	public class GameObject : Object
 	{
@@ -78,6 +78,7 @@ namespace UnityEngine
 		public bool activeSelf => _activeSelf;
 		public bool activeInHierarchy => _activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 		internal bool inScene => !destroyed && !transform.root.gameObject.prefab;
+		internal bool ActiveBelow(GameObject top) => this == top || (_activeSelf && transform.parent.gameObject.ActiveBelow(top));
 
 		public void SetActive(bool value)
 		{
@@ -123,12 +124,12 @@ namespace UnityEngine
 		{
 			var list = new List<T>();
 			foreach (GameObject g in transform.Subtree())
-				if (includeInactive || g.activeInHierarchy)
+				if (includeInactive || g.activeInHierarchy || g == this)
 					list.AddRange(g.components.Where(c => c is T && !c.destroyed).Cast<T>());
 			return list.ToArray();
 		}
 
-		public void BroadcastMessage(string method, object arg, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		public void BroadcastMessage(string method, object arg, SendMessageOptions options)
 		{
 			foreach (GameObject g in transform.Subtree().ToList())
 				foreach (Component c in g.components.ToList())
@@ -144,12 +145,10 @@ namespace UnityEngine
 		public override string name { get => gameObject.name; set => gameObject.name = value; }
 		public string tag => gameObject.tag;
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
-		public Component GetComponent(Type t) => gameObject.GetComponent(t);
 		public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
 		public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
-		public void BroadcastMessage(string method, object arg, SendMessageOptions o = SendMessageOptions.RequireReceiver) => gameObject.BroadcastMessage(method, arg, o);
-		internal virtual void OnEngineAwake() { }
+		internal virtual void OnEngineEnable() { }
 		internal virtual void OnEngineFrame() { }
 	}
 
@@ -209,7 +208,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		[NonSerialized] Transform _parent;
 		[NonSerialized] internal List<Transform> children = new List<Transform>();
@@ -237,7 +236,6 @@ namespace UnityEngine
 		public Transform root => _parent == null ? this : _parent.root;
 		public int childCount => children.Count;
 		public Transform GetChild(int i) => children[i];
-		public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
 		public void SetParent(Transform p, bool worldPositionStays = true)
 		{

@@ -27,20 +27,20 @@ namespace UnityEngine
 		internal static void Reset() { timeScale = 1; time = unscaledTime = deltaTime = unscaledDeltaTime = 0; }
 	}
 
-	public enum KeyCode { None, Space, Escape, Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9 }
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum KeyCode { None, Space, Escape, Alpha1, Alpha2, Alpha3, Alpha4 }
+	public enum TouchPhase { Began, Moved, Ended }
 	public struct Touch { public int fingerId; public Vector2 position; public TouchPhase phase; }
 
 	/// <summary>Input for one frame, set by the host before it runs the frame.</summary>
 	public static class Input
 	{
-		static HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), tapped = new HashSet<KeyCode>();
+		static HashSet<KeyCode> down = new HashSet<KeyCode>();
 		static bool[] mouseHeld = new bool[3], mouseDown = new bool[3], mouseUp = new bool[3];
 		static List<Touch> touches = new List<Touch>();
 		public static Vector3 mousePosition;
 		public static Vector2 mouseScrollDelta;
 
-		public static bool GetKey(KeyCode k) => held.Contains(k);
+		public static bool GetKey(KeyCode k) => down.Contains(k);
 		public static bool GetKeyDown(KeyCode k) => down.Contains(k);
 		public static bool GetMouseButton(int b) => mouseHeld[b];
 		public static bool GetMouseButtonDown(int b) => mouseDown[b];
@@ -49,7 +49,7 @@ namespace UnityEngine
 		public static Touch GetTouch(int i) => touches[i];
 
 		/// <summary>The key is down for this frame.</summary>
-		public static void PressKey(KeyCode k) { held.Add(k); down.Add(k); tapped.Add(k); }
+		public static void PressKey(KeyCode k) => down.Add(k);
 		public static void SetMouseButton(int b, bool pressed)
 		{
 			if (pressed && !mouseHeld[b]) mouseDown[b] = true;
@@ -61,13 +61,11 @@ namespace UnityEngine
 		internal static void EndFrame()
 		{
 			down.Clear();
-			foreach (KeyCode k in tapped) held.Remove(k);
-			tapped.Clear();
 			mouseDown = new bool[3]; mouseUp = new bool[3];
 			touches.Clear();
 			mouseScrollDelta = Vector2.zero;
 		}
-		internal static void Clear() { EndFrame(); held.Clear(); mouseHeld = new bool[3]; }
+		internal static void Clear() { EndFrame(); mouseHeld = new bool[3]; }
 	}
 
 	/// <summary>Saved values; Save writes them to the file named by Load, a line each.</summary>
@@ -273,7 +271,7 @@ namespace UnityEngine
 		[NonSerialized] public int oneShots;
 		public void Play() { if (clip == null) return; isPlaying = true; time = 0; }
 		public void Stop() { isPlaying = false; time = 0; }
-		public void PlayOneShot(AudioClip c, float volumeScale = 1) { if (c != null) oneShots++; }
+		public void PlayOneShot(AudioClip c) { if (c != null) oneShots++; }
 		internal override void OnEngineFrame()
 		{
 			if (!isPlaying || !enabled) return;
@@ -300,11 +298,10 @@ namespace UnityEngine
 		public void Rebind() => triggers.Clear();
 	}
 
-	/// <summary>Alive for its duration of game time after Play.</summary>
+	/// <summary>Alive for its duration of game time after Play; plays on awake, each time it is enabled.</summary>
 	public class ParticleSystem : Component
 	{
 		public float duration = 1;
-		public bool playOnAwake = true;
 		[NonSerialized] float startTime;
 		public bool isPlaying { get; private set; }
 		IEnumerable<ParticleSystem> Systems(bool children) => children ? GetComponentsInChildren<ParticleSystem>() : new[] { this };
@@ -312,7 +309,7 @@ namespace UnityEngine
 		public void Stop(bool withChildren = true) { foreach (var s in Systems(withChildren)) s.isPlaying = false; }
 		public void Clear(bool withChildren = true) { foreach (var s in Systems(withChildren)) s.startTime = -s.duration; }
 		public bool IsAlive(bool withChildren = true) => Systems(withChildren).Any(s => s.isPlaying && Time.time - s.startTime < s.duration);
-		internal override void OnEngineAwake() { if (playOnAwake) Play(false); }
+		internal override void OnEngineEnable() => Play(false);
 	}
 
 	/// <summary>Records what is drawn; DrawSelected plays the editor's part of calling OnDrawGizmosSelected.</summary>

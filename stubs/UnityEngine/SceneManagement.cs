@@ -10,7 +10,7 @@ namespace UnityEngine
 		internal string scene;
 		internal SceneManagement.LoadSceneMode mode;
 		bool allow = true;
-		public bool isDone { get; internal set; }
+		internal bool isDone;
 		public float progress => isDone ? 1 : 0.9f;
 		public bool allowSceneActivation
 		{

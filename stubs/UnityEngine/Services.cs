@@ -39,14 +39,12 @@ namespace UnityEngine
 			public bool authenticated { get; set; }
 			public void Authenticate(Action<bool> callback)
 			{
-				authenticated = signInSucceeds;
-				Console.WriteLine(authenticated ? "signed in" : "sign-in failed");
+				authenticated = true;
+				Console.WriteLine("signed in");
 				callback(authenticated);
 			}
 		}
 
-		/// <summary>What the next sign-in answers.</summary>
-		public static bool signInSucceeds = true;
 		public static ILocalUser localUser { get; } = new LocalUser();
 		public static void ReportProgress(string id, double progress, Action<bool> callback)
 		{
