@@ -119,7 +119,7 @@ namespace Tests
 			Assert.StartsWith("LevelMusic", music.clip.name);
 			Play.Run("press Pause", "wait 1", "press Exit", "wait 4");
 			Assert.Equal("Map", Play.Scene);
-			Assert.Contains("music: MenuMusic" + System.Environment.NewLine, Play.Screen);
+			Assert.Contains("music: MenuMusic\n", Play.Screen);
 		}
 
 		[Fact]

@@ -155,7 +155,7 @@ namespace Game {
 		/// Own living units move and attack faster for boost_time.
 		/// </summary>
 		void CastBoost() {
-			ShowEffect(LevelLogic.instance.spellBoostPrefab);
+			ShowEffect(LevelLogic.instance.spellBoostPrefab, transform.position);
 			foreach (Target t in LevelLogic.instance.targets) {
 				Unit unit = t as Unit;
 				if (unit != null && unit.castle == this && unit.health > 0) {
@@ -173,7 +173,7 @@ namespace Game {
 		/// Enemy living units lose storm_percent of their maximum health.
 		/// </summary>
 		void CastStorm() {
-			ShowEffect(LevelLogic.instance.spellStormPrefab);
+			ShowEffect(LevelLogic.instance.spellStormPrefab, transform.position);
 			foreach (Target t in LevelLogic.instance.targets.ToArray()) {
 				Unit unit = t as Unit;
 				if (unit != null && unit.castle != this && unit.health > 0) {

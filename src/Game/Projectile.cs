@@ -69,9 +69,7 @@ namespace Game {
 			}
 
 			if (EffectPrefab() != null) {
-				GameObject effect = Instantiate(EffectPrefab());
-				effect.transform.parent = UnitsLogic.instance.transform;
-				effect.transform.position = transform.position;
+				Target.ShowEffect(EffectPrefab(), transform.position);
 			}
 
 			Pool();

@@ -129,12 +129,12 @@ namespace Game {
 		}
 
 		/// <summary>
-		/// Shows an effect where this target stands, kept with the level's units.
+		/// Shows an effect at position, kept with the level's units.
 		/// </summary>
-		protected void ShowEffect(GameObject effectPrefab) {
+		public static void ShowEffect(GameObject effectPrefab, Vector3 position) {
 			GameObject effect = Instantiate(effectPrefab);
 			effect.transform.parent = UnitsLogic.instance.transform;
-			effect.transform.position = transform.position;
+			effect.transform.position = position;
 		}
 
 		public void MoveToGround() {

@@ -39,7 +39,7 @@ namespace Game {
 				fallen = true;
 				reviveHealth = 0;
 				spriteRenderer.enabled = false;
-				ShowEffect(LevelLogic.instance.towerDestroyEffectPrefab);
+				ShowEffect(LevelLogic.instance.towerDestroyEffectPrefab, transform.position);
 			}
 
 			if (fallen) {
@@ -48,7 +48,7 @@ namespace Game {
 					fallen = false;
 					spriteRenderer.enabled = true;
 					TakeDamage(-reviveHealth);
-					ShowEffect(LevelLogic.instance.towerRebirthPrefab);
+					ShowEffect(LevelLogic.instance.towerRebirthPrefab, transform.position);
 				}
 			} else {
 				Defend(LevelConfig.tower_regeneration, attacks);
