@@ -59,6 +59,26 @@ namespace Tests
 				Assert.Equal(new Vector3(100, 50, 0), panel.transform.position);
 				Assert.Equal(Vector3.zero, panel.transform.localEulerAngles);
 			}
+			panel.SetActive(true);
+			BaseTransitionUI.StartTransitionOut(panel, BaseTransitionUI.TransitionUIOutType.left, 0, 0.5f, false);
+			Stage.Wait(0.2f);
+			BaseTransitionUI.StartTransitionIn(panel, BaseTransitionUI.TransitionUIInType.fade, 0, 0.5f);
+			Stage.Wait(0.6f);
+			Assert.Equal(new Vector3(100, 50, 0), panel.transform.position);
+		}
+
+		/// <summary>Starts an in-transition from the right, an out-transition to the left 0.2 s later, and a fade in 0.2 s after that.</summary>
+		static void InOutIn(GameObject g, Vector3 start, Action inLeft, Action outLeft, Action fadeIn)
+		{
+			g.SetActive(true);
+			inLeft();
+			Stage.Wait(0.2f);
+			outLeft();
+			Stage.Wait(0.2f);
+			Assert.True(g.transform.position.x < start.x);
+			fadeIn();
+			Stage.Wait(0.6f);
+			Assert.Equal(start, g.transform.position);
 		}
 
 		[Fact]
@@ -95,6 +115,13 @@ namespace Tests
 				Assert.Equal(Vector3.one, g3.transform.localScale);
 				Assert.Equal(1, g3.GetComponent<MeshRenderer>().material.GetColor("_TintColor").a);
 			}
+			// Out asked for during an in-transition, then in again during that out: both end where they began.
+			InOutIn(g2, new Vector3(1, 2, 0), () => BaseTransition2D.StartTransitionIn(g2, BaseTransition2D.Transition2DInType.left, 0, 0.5f),
+				() => BaseTransition2D.StartTransitionOut(g2, BaseTransition2D.Transition2DOutType.left, 0, 0.5f, false),
+				() => BaseTransition2D.StartTransitionIn(g2, BaseTransition2D.Transition2DInType.fade, 0, 0.5f));
+			InOutIn(g3, Vector3.zero, () => BaseTransition.StartTransitionIn(g3, BaseTransition.TransitionInType.left, 0, 0.5f),
+				() => BaseTransition.StartTransitionOut(g3, BaseTransition.TransitionOutType.left, 0, 0.5f, false),
+				() => BaseTransition.StartTransitionIn(g3, BaseTransition.TransitionInType.fade, 0, 0.5f));
 
 			GameObject auto = Sprite("Auto");
 			BaseTransition2D t = auto.AddComponent<BaseTransition2D>();
@@ -201,6 +228,28 @@ namespace Tests
 			BaseTravel2D.ToTargetWithSpeed(g, target, 3);
 			Stage.Wait(2);
 			Assert.True(Vector3.Distance(g.transform.position, target.transform.position) < 0.2f);
+
+			// Homing at 0.25 a frame ends; the callback chains a travel of no distance, which ends too.
+			int ends = 0;
+			target.transform.position = new Vector3(0.12f, 4, 0);
+			BaseTravel2D.ToTargetWithSpeed(g, target, 15, () => { ends++; BaseTravel2D.ToPositionWithSpeed(g, g.transform.position, 2, () => ends++); });
+			Stage.Wait(1);
+			Assert.Equal(2, ends);
+			// A direction travel replaces a target travel, and keeps unscaled time while paused.
+			BaseTravel2D.ToTargetWithSpeed(g, target, 1).useScaledTime = false;
+			BaseTravel2D.WithSpeedInTime(g, Vector2.right, 2, 0.5f);
+			Time.timeScale = 0;
+			Stage.Wait(0.6f);
+			Time.timeScale = 1;
+			Assert.InRange(g.transform.position.x, 1, 1.15f);
+			// 3D: a position travel replaces a target travel, and its callback chains another.
+			Vector3 turn = target.transform.position;
+			BaseTravel.ToTargetWithSpeed(g, target, 1);
+			BaseTravel.ToPositionInTime(g, Vector3.zero, 0.5f, () => { turn = g.transform.position; BaseTravel.ToPositionInTime(g, Vector3.one, 0.5f, () => ends++); });
+			Stage.Wait(1.1f);
+			Assert.InRange(turn.magnitude, 0, 0.2f);
+			Assert.Equal(3, ends);
+			Assert.InRange(Vector3.Distance(g.transform.position, Vector3.one), 0, 0.2f);
 		}
 
 		class Player2D : BasePlayer2D
@@ -238,6 +287,8 @@ namespace Tests
 			Assert.Equal(100, player.health);
 			Assert.True(player.invulnerable);
 			Assert.Equal(0.5f, g.GetComponent<SpriteRenderer>().color.a);
+			player.TakeDamage(150);
+			Assert.Equal(100, player.health);
 			Stage.Wait(1);
 			Assert.Equal(1, g.GetComponent<SpriteRenderer>().color.a);
 
@@ -250,14 +301,25 @@ namespace Tests
 		public void Player3DSeesAWallBesideTheLowerPartOfATallBody()
 		{
 			NewStage();
-			GameObject g = Stage.Make("Player", typeof(MeshRenderer), typeof(BoxCollider), typeof(Player3D));
+			GameObject g = Stage.Make("Player", typeof(MeshRenderer), typeof(BoxCollider));
+			g.transform.position = new Vector3(0, 0, 2);
+			Player3D player = g.AddComponent<Player3D>();
 			g.GetComponent<BoxCollider>().size = new Vector3(1, 2, 1);
 			GameObject wall = Stage.Make("Wall", typeof(BoxCollider));
 			wall.GetComponent<BoxCollider>().size = new Vector3(1, 0.2f, 1);
-			wall.transform.position = new Vector3(1.0f, -0.5f, 0);
+			wall.transform.position = new Vector3(1.0f, -0.5f, 2);
 			Input.PressKey(KeyCode.Space);
 			Stage.Wait(0.1f);
-			Assert.True(g.GetComponent<Player3D>().Right);
+			Assert.True(player.Right);
+			g.transform.position = Vector3.one;
+			player.Revive();
+			Assert.Equal(new Vector3(0, 0, 2), g.transform.position);
+		}
+
+		class Camera2D : BaseCamera2D
+		{
+			public int swipes;
+			protected override void Swipe(Vector2 value) => swipes++;
 		}
 
 		class Listener : BaseInputListener
@@ -270,7 +332,7 @@ namespace Tests
 		public void Camera2DFollowsBindsZoomsDragsAndPresses()
 		{
 			Camera cam = NewStage();
-			BaseCamera2D camera2D = cam.gameObject.AddComponent<BaseCamera2D>();
+			Camera2D camera2D = cam.gameObject.AddComponent<Camera2D>();
 			camera2D.canMove = camera2D.canZoom = camera2D.boundZoom = camera2D.boundX = camera2D.canDrag = camera2D.canPress = camera2D.canWheel = true;
 			camera2D.zoomMax = 8;
 			camera2D.rightBound = 40;
@@ -303,6 +365,19 @@ namespace Tests
 			Stage.Wait(0.1f);
 			Example.Runner.Command("drag 640 360 640 360");
 			Assert.Equal(1, button.GetComponent<Listener>().pressed);
+			// A second finger's press while the first is down is refused.
+			Input.SetTouches(new Touch { fingerId = 0, position = new Vector2(640, 360), phase = TouchPhase.Began });
+			Stage.Wait(0.01f);
+			Input.SetTouches(new Touch { fingerId = 1, position = new Vector2(640, 360), phase = TouchPhase.Began });
+			Stage.Wait(0.01f);
+			Input.SetTouches(new Touch { fingerId = 1, position = new Vector2(640, 360), phase = TouchPhase.Ended });
+			Stage.Wait(0.01f);
+			Assert.Equal(1, button.GetComponent<Listener>().pressed);
+			// A slow swipe with dragging off still adds up to a swipe.
+			camera2D.canDrag = false;
+			camera2D.canSwipe = true;
+			Example.Runner.Command("drag 600 300 700 300");
+			Assert.Equal(2, camera2D.swipes);
 
 			GameObject p1 = Stage.Make("P1", typeof(SpriteRenderer), typeof(BasePlayer2D));
 			GameObject p2 = Stage.Make("P2", typeof(SpriteRenderer), typeof(BasePlayer2D));
@@ -316,6 +391,9 @@ namespace Tests
 			Stage.Wait(0.1f);
 			Assert.Equal(15, cam.transform.position.x, 1);
 			Assert.True(cam.orthographicSize * cam.aspect >= 8);
+			p2.transform.position = new Vector3(12, 3.6f, 0);
+			Stage.Wait(0.1f);
+			Assert.Equal(3.6f, cam.orthographicSize, 2);
 		}
 
 		[Fact]
@@ -358,13 +436,15 @@ namespace Tests
 			NewStage();
 			GameObject text2 = Stage.Make("Text2", typeof(TextMesh), typeof(SpriteRenderer), typeof(BaseTransition2D), typeof(BaseFloatingText2D));
 			GameObject text3 = Stage.Make("Text3", typeof(TextMesh), typeof(MeshRenderer), typeof(BaseTransition), typeof(BaseFloatingText));
+			GameObject plain2 = Stage.Make("Plain2", typeof(TextMesh), typeof(BaseFloatingText2D));
+			GameObject plain3 = Stage.Make("Plain3", typeof(TextMesh), typeof(BaseFloatingText));
 			text2.GetComponent<BaseFloatingText2D>().text = "+10";
 			Stage.Wait(1);
 			Assert.Equal("+10", text2.GetComponent<TextMesh>().text);
 			Assert.InRange(text2.transform.position.y, 2.9f, 3.1f);
 			Assert.InRange(text3.transform.position.y, 2.9f, 3.1f);
 			Stage.Wait(2.2f);
-			Assert.True(text2 == null && text3 == null);
+			Assert.True(text2 == null && text3 == null && plain2 == null && plain3 == null);
 		}
 
 		[Fact]
@@ -429,8 +509,11 @@ namespace Tests
 			s.SetColor2DAlpha(-0.5f, true);
 			Assert.Equal(0.5f, s.GetColor2DAlha());
 			GameObject ui = Stage.Make("UI", typeof(Image));
-			ui.GetComponent<Image>().sprite = new Sprite("I", 3, 3);
-			Assert.Equal(1.5f, ui.GetTop2D());
+			ui.GetComponent<RectTransform>().sizeDelta = new Vector2(3, 3);
+			ui.transform.position = new Vector3(1, 2, 0);
+			Assert.Equal(3.5f, ui.GetTop2D());
+			ui.SetCenter2D(0, 0);
+			Assert.Equal(Vector3.zero, ui.transform.position);
 
 			GameObject m = Stage.Make("M", typeof(MeshRenderer));
 			m.SetScale(2, 2, 2);
@@ -499,6 +582,9 @@ namespace Tests
 			sound.StopMusic();
 			Stage.Wait(1.2f);
 			Assert.False(music.isPlaying);
+			sound.PlayMusic(b);
+			Stage.Wait(0.1f);
+			Assert.True(music.isPlaying);
 
 			GameObject g = Stage.Make("Source");
 			sound.PlaySound(g, shot, 0.5f, true);
@@ -506,15 +592,25 @@ namespace Tests
 			sound.StopSound(g, shot);
 			Assert.False(g.GetComponent<AudioSource>().isPlaying);
 			sound.MuteEffects(true);
-			sound.PlayOneShotSound(g, shot, 1);
-			Assert.Equal(0, g.GetComponent<AudioSource>().volume);
+			sound.PlayOneShotSound(g, shot);
+			sound.PlaySound(g, shot);
+			Assert.True(g.GetComponent<AudioSource>().mute);
 			Assert.Equal(1, g.GetComponent<AudioSource>().oneShots);
+			sound.MuteEffects(false);
+			sound.PlaySound(g, shot);
+			Assert.False(g.GetComponent<AudioSource>().mute);
+			Assert.Equal(0.5f, g.GetComponent<AudioSource>().volume);
 			sound.MuteMaster(true, true);
 			Stage.Wait(0.1f);
 			Assert.Equal(0, AudioListener.volume);
 			sound.MuteMaster(false);
 			Stage.Wait(1.1f);
 			Assert.Equal(1, AudioListener.volume);
+			sound.masterVolume = 0.4f;
+			Stage.Wait(1);
+			Assert.Equal(0.4f, AudioListener.volume, 3);
+			Stage.Wait(1 / 60f);
+			Assert.Equal(0.4f, AudioListener.volume, 3);
 		}
 
 		[Fact]
@@ -542,6 +638,12 @@ namespace Tests
 			Assert.True(old == null);
 			Assert.Single(UnityEngine.Object.FindObjectsOfType<StateManager>());
 			Assert.Same(state, StateManager.instance);
+			// A second load while the first is under way is ignored, rather than held back for ever.
+			SceneManager.Register("Other", () => { });
+			state.LoadScene("Other", true, false, null, 0, 0);
+			state.LoadScene("Next", true, false, null, 0, 0);
+			Stage.Wait(0.5f);
+			Assert.Equal("Other", SceneManager.GetActiveScene().name);
 		}
 
 		[Fact]

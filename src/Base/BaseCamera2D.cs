@@ -377,8 +377,8 @@ namespace Base
 					maxplayerpos.x += margin;
 					maxplayerpos.y += margin;
 
-					float newzoom_x = newzoom;
-					float newzoom_y = newzoom;
+					float newzoom_x = 0;
+					float newzoom_y = 0;
 
 
 
@@ -504,7 +504,7 @@ namespace Base
 				bool endPress = (Input.touchCount == 1 ? Input.GetTouch(0).phase == TouchPhase.Ended : mouseReleased < 0);
 				int fingerId = (Input.touchCount == 1 ? Input.GetTouch(0).fingerId : mouseFingerId);
 
-				if (startPress)
+				if (startPress && (!pressed || dragFingerId == fingerId))
 				{
 					dragFingerId = fingerId;
 					dragStartPos = screenPos;
@@ -555,10 +555,10 @@ namespace Base
 					if (canDrag)
 					{
 						Drag( screenDir);
-					}
 
-					// Set new drag start position
-					dragStartPos = screenPos;
+						// Set new drag start position
+						dragStartPos = screenPos;
+					}
 
 					return true;
 				}

@@ -23,7 +23,7 @@ namespace Base
     {
       if (count != showCount)
       {
-        showCount = Mathf.RoundToInt(Mathf.MoveTowards(showCount, count, step * ((useScaledTime) ? Time.deltaTime : Time.unscaledDeltaTime)));
+        showCount = Mathf.RoundToInt(Mathf.MoveTowards(showCount, count, Mathf.Ceil(step * ((useScaledTime) ? Time.deltaTime : Time.unscaledDeltaTime))));
 
         text.text = showCount.ToString();
       }

@@ -23,7 +23,7 @@ public static class BaseExtensions
         //ui
         Image i = g.GetComponentInChildren<Image>();
         if(i != null) {
-            return new Vector2(i.sprite.bounds.center.x, i.sprite.bounds.center.y);
+            return new Vector2(GetBoundsUI(i).center.x, GetBoundsUI(i).center.y);
         }
 
         return new Vector2(g.transform.position.x, g.transform.position.y);
@@ -37,7 +37,7 @@ public static class BaseExtensions
         //ui
         Image i = g.GetComponentInChildren<Image>();
         if(i != null) {
-            return i.sprite.bounds.center.x;
+            return GetBoundsUI(i).center.x;
         }
 
         return g.transform.position.x;
@@ -51,7 +51,7 @@ public static class BaseExtensions
         //ui
         Image i = g.GetComponentInChildren<Image>();
         if(i != null) {
-            return i.sprite.bounds.center.y;
+            return GetBoundsUI(i).center.y;
         }
 
         return g.transform.position.y;
@@ -65,7 +65,7 @@ public static class BaseExtensions
         //ui
         Image i = g.GetComponentInChildren<Image>();
         if(i != null) {
-            return i.sprite.bounds.min.x;
+            return GetBoundsUI(i).min.x;
         }
 
         return g.transform.position.x;
@@ -79,7 +79,7 @@ public static class BaseExtensions
         //ui
         Image i = g.GetComponentInChildren<Image>();
         if(i != null) {
-            return i.sprite.bounds.max.x;
+            return GetBoundsUI(i).max.x;
         }
 
         return g.transform.position.x;
@@ -93,7 +93,7 @@ public static class BaseExtensions
         //ui
         Image i = g.GetComponentInChildren<Image>();
         if(i != null) {
-            return i.sprite.bounds.min.y;
+            return GetBoundsUI(i).min.y;
         }
 
         return g.transform.position.y;
@@ -107,7 +107,7 @@ public static class BaseExtensions
         //ui
         Image i = g.GetComponentInChildren<Image>();
         if(i != null) {
-            return i.sprite.bounds.max.y;
+            return GetBoundsUI(i).max.y;
         }
 
         return g.transform.position.y;
@@ -154,7 +154,7 @@ public static class BaseExtensions
         //ui
         Image i = g.GetComponentInChildren<Image>();
         if(i != null) {
-            SetPosXY(g, x - (i.sprite.bounds.center.x - g.transform.position.x), y - (i.sprite.bounds.center.y - g.transform.position.y));
+            SetPosXY(g, x - (GetBoundsUI(i).center.x - g.transform.position.x), y - (GetBoundsUI(i).center.y - g.transform.position.y));
             return;
         }
 
@@ -170,7 +170,7 @@ public static class BaseExtensions
         //ui
         Image i = g.GetComponentInChildren<Image>();
         if(i != null) {
-            SetPosX(g, x - (i.sprite.bounds.center.x - g.transform.position.x));
+            SetPosX(g, x - (GetBoundsUI(i).center.x - g.transform.position.x));
             return;
         }
 
@@ -186,7 +186,7 @@ public static class BaseExtensions
         //ui
         Image i = g.GetComponentInChildren<Image>();
         if(i != null) {
-            SetPosY(g, y - (i.sprite.bounds.center.y - g.transform.position.y));
+            SetPosY(g, y - (GetBoundsUI(i).center.y - g.transform.position.y));
             return;
         }
 
@@ -202,7 +202,7 @@ public static class BaseExtensions
         //ui
         Image i = g.GetComponentInChildren<Image>();
         if(i != null) {
-            SetPosX(g, left - (i.sprite.bounds.min.x - g.transform.position.x));
+            SetPosX(g, left - (GetBoundsUI(i).min.x - g.transform.position.x));
             return;
         }
 
@@ -218,7 +218,7 @@ public static class BaseExtensions
         //ui
         Image i = g.GetComponentInChildren<Image>();
         if(i != null) {
-            SetPosX(g, right - (i.sprite.bounds.max.x - g.transform.position.x));
+            SetPosX(g, right - (GetBoundsUI(i).max.x - g.transform.position.x));
             return;
         }
 
@@ -234,7 +234,7 @@ public static class BaseExtensions
         //ui
         Image i = g.GetComponentInChildren<Image>();
         if(i != null) {
-            SetPosY(g, bottom - (i.sprite.bounds.min.y - g.transform.position.y));
+            SetPosY(g, bottom - (GetBoundsUI(i).min.y - g.transform.position.y));
             return;
         }
 
@@ -250,7 +250,7 @@ public static class BaseExtensions
         //ui
         Image i = g.GetComponentInChildren<Image>();
         if(i != null) {
-            SetPosY(g, top - (i.sprite.bounds.max.y - g.transform.position.y));
+            SetPosY(g, top - (GetBoundsUI(i).max.y - g.transform.position.y));
             return;
         }
 
@@ -302,6 +302,11 @@ public static class BaseExtensions
                 i.color = new Color(i.color.r, i.color.g, i.color.b, a);
             }
         }
+    }
+    // A UI Image covers its RectTransform's rect, placed and scaled with its object, whatever its sprite.
+    static Bounds GetBoundsUI(Image i) {
+        RectTransform r = i.rectTransform;
+        return new Bounds(r.position + Vector3.Scale(r.rect.center, r.lossyScale), Vector3.Scale(r.rect.size, r.lossyScale));
     }
     #endregion
 

@@ -43,7 +43,7 @@ namespace Base {
         }
 
         protected virtual void Update() {
-            if (transition.onTransitionIn || transition.onTransitionOut)
+            if (transition != null && (transition.onTransitionIn || transition.onTransitionOut))
                 return;
 
             currentTime += useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime;

@@ -72,7 +72,7 @@ namespace Base{
 				inputListener = gameObject.AddComponent<BaseInputListener> ();
 			}
 			meshRenderer = GetComponent<MeshRenderer> ();
-			startPos = new Vector2 (transform.position.x, transform.position.y);
+			startPos = new Vector3 (transform.position.x, transform.position.y, transform.position.z);
 			if (meshRenderer != null) {
 				meshRenderer.enabled = false;
 			}
@@ -144,6 +144,9 @@ namespace Base{
 		}
 
 		public virtual void TakeDamage (float damage) {
+			if (invulnerable) {
+				return;
+			}
 			health -= damage;
 			if (health <= 0) {
 				health = 0;

@@ -172,6 +172,8 @@ namespace Base
     // Take damage from a source
     public virtual void TakeDamage(float damage)
     {
+      if (invulnerable)
+        return;
       health -= damage;
 
       if (health <= 0)

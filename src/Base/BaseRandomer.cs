@@ -55,8 +55,12 @@ namespace Base {
         }
 
         public virtual int GetRoundRobin() {
-            if (AllUsed())
+            if (AllUsed()) {
+                // A new cycle still avoids the last pick, unless there is only one division.
+                int last = lastRobin;
                 Reset();
+                lastRobin = (divs > 1) ? last : -1;
+            }
 
             while (true) {
                 int item = Random.Range(0, divs);

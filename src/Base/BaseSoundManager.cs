@@ -43,12 +43,12 @@ namespace Base
                 if (realVolume < masterVolume)
                 {
                     realVolume += Time.unscaledDeltaTime;
-                    realVolume = Mathf.Clamp(realVolume, 0, 1);
+                    realVolume = Mathf.Clamp(Mathf.Min(realVolume, masterVolume), 0, 1);
                 }
                 else if (realVolume > masterVolume)
                 {
                     realVolume -= Time.unscaledDeltaTime;
-                    realVolume = Mathf.Clamp(realVolume, 0, 1);
+                    realVolume = Mathf.Clamp(Mathf.Max(realVolume, masterVolume), 0, 1);
                 }
             }
             AudioListener.volume = realVolume;
@@ -91,12 +91,9 @@ namespace Base
                 }
                 if (volume >= 0)
                 {
-                    audioSource.volume = volume * (muteEffects ? 0 : 1);
+                    audioSource.volume = volume;
                 }
-                else
-                {
-                    audioSource.volume = muteEffects ? 0 : audioSource.volume;
-                }
+                audioSource.mute = muteEffects;
                 audioSource.PlayOneShot(sound);
             }
         }
@@ -114,12 +111,9 @@ namespace Base
                 }
                 if (volume >= 0)
                 {
-                    audioSource.volume = volume * (muteEffects ? 0 : 1);
+                    audioSource.volume = volume;
                 }
-                else
-                {
-                    audioSource.volume = muteEffects ? 0 : audioSource.volume;
-                }
+                audioSource.mute = muteEffects;
                 if (audioSource.isPlaying)
                 {
                     audioSource.Stop();
@@ -163,7 +157,7 @@ namespace Base
         }
         public virtual void PlayMusic(AudioClip music, float volume = 1, bool loop = true)
         {
-            if (music != null && musicAudioSource.clip != music)
+            if (music != null && (musicAudioSource.clip != music || !musicAudioSource.isPlaying))
             {
                 lastMusicVolume = volume;
                 StopCoroutine("ChangeMusic");

@@ -33,6 +33,7 @@ namespace Base
         public bool paused = false;
         public Dictionary<string, object> stateData = new Dictionary<string, object>();
         private float unpausedTimeScale = 1;
+        private AsyncOperation sceneLoading;
         public virtual void Pause(bool p)
         {
             if (p != paused)
@@ -58,11 +59,17 @@ namespace Base
         }
         /// <summary>
         /// Load a scene with more options like destroying the last scene and initialize something before showing the new scene. It uses Unity's AsyncOperation, which will load the scene in the background and, when it's done, continues with the transition.
+        /// A call while an earlier scene is still loading is ignored, since that load holds back any other until it is activated.
         /// </summary>
         public virtual void LoadScene(string sceneName, bool removeCurrentScene, bool removeWithTransition, System.Action onLoadFunction, float waitAfterLoaded, float minLoadTime, bool useScaledTime = false)
         {
+            if (sceneLoading != null && !sceneLoading.isDone)
+            {
+                return;
+            }
             StopCoroutine("WaitForSceneToLoad");
             AsyncOperation async = SceneManager.LoadSceneAsync(sceneName, removeCurrentScene ? LoadSceneMode.Single : LoadSceneMode.Additive);
+            sceneLoading = async;
             async.allowSceneActivation = false;
             SceneChangeData sceneChangeData = new SceneChangeData(async, removeCurrentScene, removeWithTransition, onLoadFunction, waitAfterLoaded, minLoadTime, useScaledTime);
             StartCoroutine("WaitForSceneToLoad", sceneChangeData);

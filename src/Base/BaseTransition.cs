@@ -65,7 +65,7 @@ namespace Base
 				t = g.AddComponent<BaseTransition>();
 			}
 			
-			if (!t.onTransitionIn)
+			if (!t.onTransitionOut)
 			{
 				t.transitionOutTime = time;
 				t.transitionOutType = type;
@@ -110,6 +110,11 @@ namespace Base
 			if ((!onTransitionIn) || (!gameObject.activeSelf))
 			{
 				gameObject.SetActive(true);
+				
+				if (onTransitionOut)
+				{
+					RestoreOriginalData();
+				}
 				
 				transitionInAutoStart = false;
 				
@@ -259,6 +264,11 @@ namespace Base
 			if (!onTransitionOut && gameObject.activeSelf)
 			{
 				transitionOutAutoStart = false;
+				
+				if (onTransitionIn)
+				{
+					RestoreOriginalData();
+				}
 				
 				onTransitionOut = true;
 				

@@ -94,7 +94,7 @@ namespace Base
 				b = g.AddComponent<BaseTransition2D> ();
 			}
 
-			if (!b.onTransitionIn) {
+			if (!b.onTransitionOut) {
 				b.transitionOutTime = time;
 				b.transitionOutType = type;
 				b.transitionOutWait = wait;
@@ -133,6 +133,9 @@ namespace Base
 			if (!onTransitionIn || !gameObject.activeSelf) {
 
 				gameObject.SetActive (true);
+				if (onTransitionOut) {
+					RestoreOriginalData ();
+				}
 				transitionInAutoStart = false;
 				onTransitionIn = true;
 				onTransitionOut = false;
@@ -216,6 +219,9 @@ namespace Base
 		{
 			if (!onTransitionOut && gameObject.activeSelf) {
 				transitionOutAutoStart = false;
+				if (onTransitionIn) {
+					RestoreOriginalData ();
+				}
 
 				onTransitionOut = true;
 				onTransitionIn = false;

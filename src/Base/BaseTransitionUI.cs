@@ -151,6 +151,9 @@ namespace Base
 				Init ();
 
 				gameObject.SetActive (true);
+				if (onTransitionOut) {
+					RestoreOriginal ();
+				}
 				canvasGroup.interactable = false;
 				transitionInAutoStart = false;
 				onTransitionIn = true;
@@ -240,6 +243,9 @@ namespace Base
 			if (!onTransitionOut && gameObject.activeSelf) {
 				transitionOutAutoStart = false;
 				Init ();
+				if (onTransitionIn) {
+					RestoreOriginal ();
+				}
 				canvasGroup.interactable = false;
 				onTransitionOut = true;
 				onTransitionIn = false;

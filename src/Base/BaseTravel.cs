@@ -29,7 +29,8 @@ namespace Base
 					//because if the next position is a lot higher than current calculated position we need to keep moving to the target
 					Vector3 dir = new Vector3 (target.transform.position.x - transform.position.x,  target.transform.position.y - transform.position.y, target.transform.position.z - transform.position.z);
 					if (totalTime == 0) {
-						SetPos (transform.position.x + (speed * dir.normalized.x * (useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime)), transform.position.y + (speed * dir.normalized.y * (useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime)), transform.position.z + (speed * dir.normalized.z * (useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime)));
+						float move = Mathf.Min (speed * (useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime), dir.magnitude);
+						SetPos (transform.position.x + move * dir.normalized.x, transform.position.y + move * dir.normalized.y, transform.position.z + move * dir.normalized.z);
 						if (Vector3.Distance (transform.position, target.transform.position) < 0.1f) {
 							EndTravel ();
 						}
@@ -55,13 +56,14 @@ namespace Base
 		protected virtual void EndTravel ()
 		{
 			onTheMove = false;
-			if (endFunc != null) {
-				endFunc ();}
+			Action end = endFunc;
 			target = null;
 			endFunc = null;
 			totalTime = 0;
 			currentTime = 0;
 			speed = 0;
+			if (end != null) {
+				end ();}
 
 
 		}
@@ -86,8 +88,9 @@ namespace Base
 			speedY = speed * dir.normalized.y; 
 			speedZ = speed * dir.normalized.z; 
 			
-			totalTime = dist;
+			totalTime = Mathf.Max (dist, float.Epsilon);
 			currentTime = 0;
+			target = null;
 			endFunc = endFunction;
 
 		}
@@ -114,6 +117,7 @@ namespace Base
 			
 			totalTime = time;
 			currentTime = 0;
+			target = null;
 			endFunc = endFunction;
 
 		}
@@ -138,6 +142,7 @@ namespace Base
 			
 			totalTime = time;
 			currentTime = 0;
+			target = null;
 			endFunc = endFunction;
 		}
 
@@ -161,6 +166,7 @@ namespace Base
 			
 			totalTime = 0;
 			currentTime = 0;
+			target = null;
 			endFunc = endFunction;
 		}
 

@@ -3,8 +3,8 @@
  * homing on a target at constant speed, or homing on a target so that it arrives at a set time.
  * Each static helper gets or adds the component on an object and then calls the matching instance
  * setup method. That method fills the shared velocity, timing and target fields and raises
- * onTheMove. Update then steps the position by Time.deltaTime until the end condition is met, and
- * EndTravel runs the callback and resets the fields.
+ * onTheMove. Update then steps the position by the frame's scaled or unscaled time until the end
+ * condition is met, and EndTravel resets the fields and runs the callback.
  */
 namespace Base {
 using System;
@@ -14,7 +14,7 @@ using Base;
 public class BaseTravel2D : BaseMonoBehaviour {
 
     /// <summary>
-    /// Callback run by EndTravel, which then nulls it so it cannot fire a second time for the same
+    /// Callback run by EndTravel, which nulls it first so it cannot fire a second time for the same
     /// travel.
     /// </summary>
     protected Action endFunc;
@@ -40,33 +40,35 @@ public class BaseTravel2D : BaseMonoBehaviour {
 
     protected virtual void Update() {
         if (this.onTheMove) {
-            this.currentTime += Time.deltaTime;
+            float step = this.useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime;
+            this.currentTime += step;
             // Target modes re-aim at the target's current position every frame, so a moving target
             // is followed.
             if (this.target != null) {
                 //Kierunek pozycji docelowej
                 Vector2 playerDir = new Vector2(this.target.transform.position.x - this.transform.position.x, this.target.transform.position.y - this.transform.position.y);
                 if (this.totalTime == 0) {
-                    // Steps speed*deltaTime along the unit direction; for example, speed 4 at 0.02
-                    // s per frame moves 0.08 units.
-                    SetPosXY(this.transform.position.x + this.speed * playerDir.normalized.x * Time.deltaTime,
-                        this.transform.position.y + this.speed * playerDir.normalized.y * Time.deltaTime, false);
+                    // Steps speed*deltaTime along the unit direction, at most up to the target; for
+                    // example, speed 4 at 0.02 s per frame moves 0.08 units.
+                    float move = Mathf.Min(this.speed * step, playerDir.magnitude);
+                    SetPosXY(this.transform.position.x + move * playerDir.normalized.x,
+                        this.transform.position.y + move * playerDir.normalized.y, false);
                     if (Vector2.Distance(this.transform.position, this.target.transform.position) < 0.1f) {
                         this.EndTravel();
                     }
                 } else {
                     //Wyznaczanie speedX i speedY co klatę, żeby zawsze dostosowało się do target.
-                    this.speedX = playerDir.x / Mathf.Max(this.totalTime - this.currentTime + Time.deltaTime, Time.deltaTime);
-                    this.speedY = playerDir.y / Mathf.Max(this.totalTime - this.currentTime + Time.deltaTime, Time.deltaTime);
-                    this.SetPosXY(this.transform.position.x + this.speedX * Time.deltaTime,
-                        this.transform.position.y + this.speedY * Time.deltaTime, false);
+                    this.speedX = playerDir.x / Mathf.Max(this.totalTime - this.currentTime + step, step);
+                    this.speedY = playerDir.y / Mathf.Max(this.totalTime - this.currentTime + step, step);
+                    this.SetPosXY(this.transform.position.x + this.speedX * step,
+                        this.transform.position.y + this.speedY * step, false);
                     if (this.currentTime >= this.totalTime) {
                         this.EndTravel();
                     }
                 }
             } else if (this.totalTime == 0 || this.currentTime < this.totalTime) {
-                this.SetPosXY(this.transform.position.x + this.speedX * Time.deltaTime,
-                    this.transform.position.y + this.speedY * Time.deltaTime, false);
+                this.SetPosXY(this.transform.position.x + this.speedX * step,
+                    this.transform.position.y + this.speedY * step, false);
             } else //Jeśli currentTime>totalTime i nie traveluj
               {
                 this.EndTravel();
@@ -75,16 +77,17 @@ public class BaseTravel2D : BaseMonoBehaviour {
     }
 
     protected virtual void EndTravel() {
-        // onTheMove is cleared before the callback runs, and the other fields are reset after it.
+        // Every field is reset before the callback runs, so the callback may start a new travel.
         this.onTheMove = false;
-        if (this.endFunc != null) {
-            this.endFunc();
-        }
+        Action end = this.endFunc;
         this.target = null;
         this.endFunc = null;
         this.totalTime = 0;
         this.currentTime = 0;
         this.speed = 0;
+        if (end != null) {
+            end();
+        }
     }
 
     public static BaseTravel2D ToPositionWithSpeed(GameObject g, Vector2 pos, float speed, Action endFunction = null) {
@@ -106,7 +109,9 @@ public class BaseTravel2D : BaseMonoBehaviour {
         float time = playerDir.magnitude / speed;
         this.speedX = speed * playerDir.normalized.x;
         this.speedY = speed * playerDir.normalized.y;
-        this.totalTime = time;
+        // No distance still ends, on the next frame: a totalTime of 0 would never end.
+        this.totalTime = Mathf.Max(time, float.Epsilon);
+        this.target = null;
         this.currentTime = 0f;
         this.endFunc = endFunction;
     }
@@ -129,6 +134,7 @@ public class BaseTravel2D : BaseMonoBehaviour {
         this.speedX = speed * playerDir.normalized.x;
         this.speedY = speed * playerDir.normalized.y;
         this.totalTime = time;
+        this.target = null;
         this.currentTime = 0f;
         this.endFunc = endFunction;
     }
@@ -149,6 +155,7 @@ public class BaseTravel2D : BaseMonoBehaviour {
         this.speedX = speed * dir.normalized.x;
         this.speedY = speed * dir.normalized.y;
         this.totalTime = time;
+        this.target = null;
         this.currentTime = 0f;
         this.endFunc = endFunction;
     }
@@ -169,6 +176,7 @@ public class BaseTravel2D : BaseMonoBehaviour {
         // With totalTime 0 and no target, this class's Update never calls EndTravel, so the
         // movement goes on until another travel is set.
         this.totalTime = 0;
+        this.target = null;
         this.currentTime = 0f;
         this.endFunc = endFunction;
     }

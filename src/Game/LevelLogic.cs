@@ -567,7 +567,8 @@ namespace Game {
 				}
 				else {
 					PlayerPrefs.SetInt("Level" + BaseSingleton<StateManager>.instance.gameNum, 1);
-					PlayerPrefs.SetInt("Level" + (BaseSingleton<StateManager>.instance.gameNum+1), 0);
+					if(!PlayerPrefs.HasKey("Level" + (BaseSingleton<StateManager>.instance.gameNum+1)))
+						PlayerPrefs.SetInt("Level" + (BaseSingleton<StateManager>.instance.gameNum+1), 0);
 					
 					PlayerPrefs.Save();
 					

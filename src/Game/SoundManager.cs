@@ -21,11 +21,14 @@ namespace Game
 			{
 				masterVolume = 0.4f;
 				// Swaps a random clip into slot 0 so the first track varies, while the rest keep
-				// their order. This needs at least one clip in the list.
-				AudioClip swap = levelMusic[0];
-				int index = Random.Range(0, levelMusic.Count);
-				levelMusic[0] = levelMusic[index];
-				levelMusic[index] = swap;
+				// their order.
+				if(levelMusic.Count > 0)
+				{
+					AudioClip swap = levelMusic[0];
+					int index = Random.Range(0, levelMusic.Count);
+					levelMusic[0] = levelMusic[index];
+					levelMusic[index] = swap;
+				}
 			}
 		}
 
@@ -45,7 +48,7 @@ namespace Game
 
 		public void PlayLevelMusic()
 		{
-			if(levelMusic != null)
+			if(levelMusic != null && levelMusic.Count > 0)
 			{
 				PlayMusic(levelMusic[nextSong], 1.0f, false);
 				nextSong++;

@@ -94,6 +94,7 @@ namespace UnityEngine
 		public static float MoveTowards(float current, float target, float maxDelta) => Abs(target - current) <= maxDelta ? target : current + Math.Sign(target - current) * maxDelta;
 		public static int RoundToInt(float f) => (int)Math.Round(f, MidpointRounding.ToEven);
 		public static int FloorToInt(float f) => (int)Math.Floor(f);
+		public static float Ceil(float f) => (float)Math.Ceiling(f);
 	}
 
 	public static class Random
@@ -120,6 +121,8 @@ namespace UnityEngine
 	{
 		public float x, y, width, height;
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+		public Vector2 center => new Vector2(x + width / 2, y + height / 2);
+		public Vector2 size => new Vector2(width, height);
 	}
 
 	public struct Ray

@@ -266,6 +266,7 @@ namespace UnityEngine
 		public AudioClip clip;
 		public float volume = 1;
 		public bool loop;
+		public bool mute;
 		public float time;
 		public bool isPlaying { get; private set; }
 		[NonSerialized] public int oneShots;

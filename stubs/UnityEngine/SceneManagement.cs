@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's scene loading: the host registers a builder per scene name,
-// and loading a scene runs its builder after the old scene's objects are gone.
+// and loading a scene runs its builder after the old scene's objects are gone. Loads queue up: a
+// load waits until every earlier one has been activated.
 using System;
 using System.Collections.Generic;
 
@@ -9,14 +10,9 @@ namespace UnityEngine
 	{
 		internal string scene;
 		internal SceneManagement.LoadSceneMode mode;
-		bool allow = true;
-		internal bool isDone;
-		public float progress => isDone ? 1 : 0.9f;
-		public bool allowSceneActivation
-		{
-			get => allow;
-			set { allow = value; if (value && !isDone) SceneManagement.SceneManager.pending = this; }
-		}
+		public bool allowSceneActivation = true;
+		public bool isDone { get; internal set; }
+		public float progress => isDone ? 1 : SceneManagement.SceneManager.queue[0] == this ? 0.9f : 0;
 	}
 }
 
@@ -29,7 +25,7 @@ namespace UnityEngine.SceneManagement
 	{
 		static Dictionary<string, Action> builders = new Dictionary<string, Action>();
 		static string active = "";
-		internal static AsyncOperation pending;
+		internal static List<AsyncOperation> queue = new List<AsyncOperation>();
 
 		public static void Register(string name, Action build) => builders[name] = build;
 		public static Scene GetActiveScene() => new Scene { name = active };
@@ -38,20 +34,20 @@ namespace UnityEngine.SceneManagement
 		{
 			if (!builders.ContainsKey(name)) throw new ArgumentException("Scene '" + name + "' is not registered");
 			var op = new AsyncOperation { scene = name, mode = mode };
-			pending = op;
+			queue.Add(op);
 			return op;
 		}
 
 		internal static void SwitchIfPending()
 		{
-			AsyncOperation op = pending;
-			if (op == null || !op.allowSceneActivation) return;
-			pending = null;
+			if (queue.Count == 0 || !queue[0].allowSceneActivation) return;
+			AsyncOperation op = queue[0];
+			queue.RemoveAt(0);
 			if (op.mode == LoadSceneMode.Single) { Engine.UnloadScene(); active = op.scene; }
 			Engine.Build(builders[op.scene]);
 			op.isDone = true;
 		}
 
-		internal static void Reset() { pending = null; active = ""; }
+		internal static void Reset() { queue.Clear(); active = ""; }
 	}
 }

@@ -31,9 +31,11 @@ namespace UnityEngine.EventSystems
 
 namespace UnityEngine.UI
 {
+	[RequireComponent(typeof(RectTransform))]
 	public abstract class Graphic : Behaviour
 	{
 		public Color color = Color.white;
+		public RectTransform rectTransform => (RectTransform)transform;
 	}
 
 	public class Text : Graphic
