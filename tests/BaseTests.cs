@@ -91,10 +91,10 @@ namespace Tests
 			{
 				BaseTransition2D.StartTransitionIn(g2, type, 0, 0.5f);
 				Stage.Wait(0.2f);
-				Assert.True(MidWay((int)type, g2, new Vector3(1, 2, 0), g2.GetColor2DAlha()), type.ToString());
+				Assert.True(MidWay((int)type, g2, new Vector3(1, 2, 0), g2.GetColor2DAlpha()), type.ToString());
 				Stage.Wait(0.4f);
 				Assert.Equal(new Vector2(1, 2), (Vector2)g2.transform.position);
-				Assert.Equal(1, g2.GetColor2DAlha());
+				Assert.Equal(1, g2.GetColor2DAlpha());
 			}
 			foreach (BaseTransition2D.Transition2DOutType type in Enum.GetValues(typeof(BaseTransition2D.Transition2DOutType)))
 			{
@@ -162,16 +162,16 @@ namespace Tests
 			bool ended = false;
 			BaseSimpleEffects2D.StartEffect(g2, BaseSimpleEffects2D.EffectType.flash, 2, 0.5f, () => ended = true);
 			Stage.Wait(0.2f);
-			Assert.InRange(g2.GetColor2DAlha(), 0.5f, 0.9f);
+			Assert.InRange(g2.GetColor2DAlpha(), 0.5f, 0.9f);
 			Stage.Wait(1);
 			Assert.True(ended);
-			Assert.Equal(1, g2.GetColor2DAlha(), 2);
+			Assert.Equal(1, g2.GetColor2DAlpha(), 2);
 			BaseSimpleEffects2D.StartEffect(g2, BaseSimpleEffects2D.EffectType.fadeout, 1, 0.5f);
 			Stage.Wait(0.6f);
-			Assert.Equal(0, g2.GetColor2DAlha(), 2);
+			Assert.Equal(0, g2.GetColor2DAlpha(), 2);
 			BaseSimpleEffects2D.StartEffect(g2, BaseSimpleEffects2D.EffectType.fadein, 1, 0.5f);
 			Stage.Wait(0.6f);
-			Assert.Equal(1, g2.GetColor2DAlha(), 2);
+			Assert.Equal(1, g2.GetColor2DAlpha(), 2);
 			BaseSimpleEffects2D spin = BaseSimpleEffects2D.StartEffect(g2, BaseSimpleEffects2D.EffectType.spin, 0, 1);
 			Stage.Wait(0.25f);
 			Assert.InRange(g2.transform.localEulerAngles.z, 80, 100);
@@ -493,7 +493,7 @@ namespace Tests
 			Assert.Equal(new Vector2(4 * cam.aspect, 4), BaseQuick.GetCameraWorldSize(cam));
 			Assert.Equal(10 - 2 * cam.aspect, BaseQuick.GetCameraWorldLeft(cam), 3);
 			Assert.Equal(7, BaseQuick.GetCameraWorldTop(cam));
-			Assert.Equal(3, BaseQuick.GetCameralWorldBottom(cam));
+			Assert.Equal(3, BaseQuick.GetCameraWorldBottom(cam));
 		}
 
 		[Fact]
@@ -507,7 +507,7 @@ namespace Tests
 			s.SetBottom2D(0);
 			Assert.Equal(2, s.transform.position.y);
 			s.SetColor2DAlpha(-0.5f, true);
-			Assert.Equal(0.5f, s.GetColor2DAlha());
+			Assert.Equal(0.5f, s.GetColor2DAlpha());
 			GameObject ui = Stage.Make("UI", typeof(Image));
 			ui.GetComponent<RectTransform>().sizeDelta = new Vector2(3, 3);
 			ui.transform.position = new Vector3(1, 2, 0);

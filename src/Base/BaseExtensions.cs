@@ -126,7 +126,7 @@ public static class BaseExtensions
 
         return new Color();
     }
-    public static float GetColor2DAlha(this GameObject g) {
+    public static float GetColor2DAlpha(this GameObject g) {
         SpriteRenderer s = g.GetComponentInChildren<SpriteRenderer>();
         if(s != null) {
             return s.color.a;

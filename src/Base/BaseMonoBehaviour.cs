@@ -90,7 +90,7 @@ namespace Base
         }
         public float GetColor2DAlpha()
         {
-            return gameObject.GetColor2DAlha();
+            return gameObject.GetColor2DAlpha();
         }
         public Vector3 GetSize()
         {

@@ -19,7 +19,7 @@ namespace Game {
 			moveSpeed = LevelConfig.archer_speed;
 			attackDamage = LevelConfig.archer_attackDamage;
 			attackRate = LevelConfig.archer_attackRate;
-			attackDistance = LevelConfig.archer_attakDistance;
+			attackDistance = LevelConfig.archer_attackDistance;
 			attackBlast = LevelConfig.archer_attackBlast;
 			attacksAir = LevelConfig.archer_attacksAir;
 			attacksGround = LevelConfig.archer_attacksGround;

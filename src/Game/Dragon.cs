@@ -19,7 +19,7 @@ namespace Game {
 			maxHealth = LevelConfig.dragon_health;
 			attackDamage = LevelConfig.dragon_attackDamage;
 			attackRate = LevelConfig.dragon_attackRate;
-			attackDistance = LevelConfig.dragon_attakDistance;
+			attackDistance = LevelConfig.dragon_attackDistance;
 			attackBlast = LevelConfig.dragon_attackBlast;
 			attacksAir = LevelConfig.dragon_attacksAir;
 			attacksGround = LevelConfig.dragon_attacksGround;

@@ -20,7 +20,7 @@ namespace Game {
 			moveSpeed = LevelConfig.heal_speed;
 			attackDamage = LevelConfig.heal_attackDamage;
 			attackRate = LevelConfig.heal_attackRate;
-			attackDistance = LevelConfig.heal_attakDistance;
+			attackDistance = LevelConfig.heal_attackDistance;
 			attackBlast = LevelConfig.heal_attackBlast;
 			attacksAir = LevelConfig.heal_attacksAir;
 			attacksGround = LevelConfig.heal_attacksGround;

@@ -67,7 +67,7 @@ namespace Game
 		public static float sword_speed = 0.3f;
 		public static int sword_unitCost = 1;
 		public static float sword_attackRate = 2.0f;
-		public static float sword_attakDistance = 0.4f;
+		public static float sword_attackDistance = 0.4f;
 		public static float sword_attackDamage = 1.0f;
 		public static float sword_attackBlast = 0.0f;
 		/// <summary>
@@ -85,7 +85,7 @@ namespace Game
 		/// At 1.4, against the sword's 0.4, this is the widest reach among the damage-dealing
 		/// units.
 		/// </summary>
-		public static float archer_attakDistance = 1.4f;
+		public static float archer_attackDistance = 1.4f;
 		public static float archer_attackDamage = 1.0f;
 		public static float archer_attackBlast = 0.0f;
 		public static bool archer_attacksGround = true;
@@ -95,7 +95,7 @@ namespace Game
 		public static float heal_speed = 0.3f;
 		public static int heal_unitCost = 2;
 		public static float heal_attackRate = 1.0f;
-		public static float heal_attakDistance = 1.7f;
+		public static float heal_attackDistance = 1.7f;
 		/// <summary>
 		/// The only negative attackDamage in the table, and heal is also the frailest unit at 3.0
 		/// health.
@@ -113,7 +113,7 @@ namespace Game
 		/// </summary>
 		public static int mace_unitCost = 3;
 		public static float mace_attackRate = 2.0f;
-		public static float mace_attakDistance = 0.4f;
+		public static float mace_attackDistance = 0.4f;
 		public static float mace_attackDamage = 2.0f;
 		public static float mace_attackBlast = 0.4f;
 		public static bool mace_attacksGround = true;
@@ -123,7 +123,7 @@ namespace Game
 		public static float dragon_speed = 0.3f;
 		public static int dragon_unitCost = 3;
 		public static float dragon_attackRate = 2.0f;
-		public static float dragon_attakDistance = 1.2f;
+		public static float dragon_attackDistance = 1.2f;
 		public static float dragon_attackDamage = 2.0f;
 		public static float dragon_attackBlast = 0.4f;
 		public static bool dragon_attacksGround = true;

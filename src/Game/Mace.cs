@@ -18,7 +18,7 @@ namespace Game {
 			maxHealth = LevelConfig.mace_health;
 			attackDamage = LevelConfig.mace_attackDamage;
 			attackRate = LevelConfig.mace_attackRate;
-			attackDistance = LevelConfig.mace_attakDistance;
+			attackDistance = LevelConfig.mace_attackDistance;
 			attackBlast = LevelConfig.mace_attackBlast;
 			attacksAir = LevelConfig.mace_attacksAir;
 			attacksGround = LevelConfig.mace_attacksGround;

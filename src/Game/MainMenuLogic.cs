@@ -88,7 +88,7 @@ namespace Game {
 		}
 
 		public void ShowAchievements() {
-			SocialManager.instance.ShowAchivements();
+			SocialManager.instance.ShowAchievements();
 		}
 
 		public void ShowLeaderBoards() {

@@ -149,7 +149,7 @@ namespace Game
 				callback();
 		}
 
-		public void ShowAchivements()
+		public void ShowAchievements()
 		{
 			if(authenticated)
 			{
@@ -216,7 +216,7 @@ namespace Game
 			}
 			else
 			{
-				// Same sign-in-then-show flow as ShowAchivements.
+				// Same sign-in-then-show flow as ShowAchievements.
 				Authenticate(()=>
 				{
 					if(authenticated)

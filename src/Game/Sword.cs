@@ -19,7 +19,7 @@ namespace Game {
 			moveSpeed = LevelConfig.sword_speed;
 			attackDamage = LevelConfig.sword_attackDamage;
 			attackRate = LevelConfig.sword_attackRate;
-			attackDistance = LevelConfig.sword_attakDistance;
+			attackDistance = LevelConfig.sword_attackDistance;
 			attackBlast = LevelConfig.sword_attackBlast;
 			attacksAir = LevelConfig.sword_attacksAir;
 			attacksGround = LevelConfig.sword_attacksGround;
