@@ -257,9 +257,9 @@ namespace Base
         {
             gameObject.SetPosXY(x, y, add);
         }
-        public void SetPosXY(Vector2 scale, bool add = false)
+        public void SetPosXY(Vector2 pos, bool add = false)
         {
-            gameObject.SetPosXY(scale, add);
+            gameObject.SetPosXY(pos, add);
         }
         public void SetPosY(float y, bool add = false)
         {

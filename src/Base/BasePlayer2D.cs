@@ -240,12 +240,12 @@ namespace Base
     {
       if (boxCollider != null)
       {
-        float holderX, holderY, topBoundary, bottomBoundary, rightBoundary, leftBoundary, subBoxSizeX, subBoxSizeY;
+        float centerX, centerY, topBoundary, bottomBoundary, rightBoundary, leftBoundary, subBoxSizeX, subBoxSizeY;
 
 
 
-        holderX = boxCollider.bounds.center.x;
-        holderY = boxCollider.bounds.center.y;
+        centerX = boxCollider.bounds.center.x;
+        centerY = boxCollider.bounds.center.y;
 
         topBoundary = boxCollider.bounds.max.y;
         bottomBoundary = boxCollider.bounds.min.y;
@@ -256,28 +256,28 @@ namespace Base
         subBoxSizeX = boxCollider.bounds.size.x * 4.0f / 5.0f;
         subBoxSizeY = boxCollider.bounds.size.y * 4.0f / 5.0f;
 
-        collidingUp = (Physics2D.BoxCast(new Vector2(holderX, topBoundary + collideBoxOffset),
+        collidingUp = (Physics2D.BoxCast(new Vector2(centerX, topBoundary + collideBoxOffset),
                            new Vector2(subBoxSizeX, collideBoxSize),
                            0, Vector2.up, 0, collideLayerMask)) ? true : false;
-        collidingDown = (Physics2D.BoxCast(new Vector2(holderX, bottomBoundary - collideBoxOffset),
+        collidingDown = (Physics2D.BoxCast(new Vector2(centerX, bottomBoundary - collideBoxOffset),
                            new Vector2(subBoxSizeX, collideBoxSize),
                            0, Vector2.down, 0, collideLayerMask)) ? true : false;
 
-        collidingRight = (Physics2D.BoxCast(new Vector2(rightBoundary + collideBoxOffset, holderY),
+        collidingRight = (Physics2D.BoxCast(new Vector2(rightBoundary + collideBoxOffset, centerY),
                            new Vector2(collideBoxSize, subBoxSizeY),
                            0, Vector2.right, 0, collideLayerMask)) ? true : false;
-        collidingLeft = (Physics2D.BoxCast(new Vector2(leftBoundary - collideBoxOffset, holderY),
+        collidingLeft = (Physics2D.BoxCast(new Vector2(leftBoundary - collideBoxOffset, centerY),
                            new Vector2(collideBoxSize, subBoxSizeY),
                            0, Vector2.left, 0, collideLayerMask)) ? true : false;
       }
       else if (circleCollider != null)
       {
-        float holderX, holderY, topBoundary, bottomBoundary, rightBoundary, leftBoundary, subBoxSizeX, subBoxSizeY;
+        float centerX, centerY, topBoundary, bottomBoundary, rightBoundary, leftBoundary, subBoxSizeX, subBoxSizeY;
 
 
 
-        holderX = circleCollider.bounds.center.x;
-        holderY = circleCollider.bounds.center.y;
+        centerX = circleCollider.bounds.center.x;
+        centerY = circleCollider.bounds.center.y;
 
         topBoundary = circleCollider.bounds.max.y;
         bottomBoundary = circleCollider.bounds.min.y;
@@ -288,28 +288,28 @@ namespace Base
         subBoxSizeX = circleCollider.bounds.size.x * 4.0f / 5.0f;
         subBoxSizeY = circleCollider.bounds.size.y * 4.0f / 5.0f;
 
-        collidingUp = (Physics2D.BoxCast(new Vector2(holderX, topBoundary + collideBoxOffset),
+        collidingUp = (Physics2D.BoxCast(new Vector2(centerX, topBoundary + collideBoxOffset),
                            new Vector2(subBoxSizeX, collideBoxSize),
                            0, Vector2.up, 0, collideLayerMask)) ? true : false;
-        collidingDown = (Physics2D.BoxCast(new Vector2(holderX, bottomBoundary - collideBoxOffset),
+        collidingDown = (Physics2D.BoxCast(new Vector2(centerX, bottomBoundary - collideBoxOffset),
                            new Vector2(subBoxSizeX, collideBoxSize),
                            0, Vector2.down, 0, collideLayerMask)) ? true : false;
 
-        collidingRight = (Physics2D.BoxCast(new Vector2(rightBoundary + collideBoxOffset, holderY),
+        collidingRight = (Physics2D.BoxCast(new Vector2(rightBoundary + collideBoxOffset, centerY),
                            new Vector2(collideBoxSize, subBoxSizeY),
                            0, Vector2.right, 0, collideLayerMask)) ? true : false;
-        collidingLeft = (Physics2D.BoxCast(new Vector2(leftBoundary - collideBoxOffset, holderY),
+        collidingLeft = (Physics2D.BoxCast(new Vector2(leftBoundary - collideBoxOffset, centerY),
                            new Vector2(collideBoxSize, subBoxSizeY),
                            0, Vector2.left, 0, collideLayerMask)) ? true : false;
       }
       else if (capsuleCollider != null)
       {
-        float holderX, holderY, topBoundary, bottomBoundary, rightBoundary, leftBoundary, subBoxSizeX, subBoxSizeY;
+        float centerX, centerY, topBoundary, bottomBoundary, rightBoundary, leftBoundary, subBoxSizeX, subBoxSizeY;
 
 
 
-        holderX = capsuleCollider.bounds.center.x;
-        holderY = capsuleCollider.bounds.center.y;
+        centerX = capsuleCollider.bounds.center.x;
+        centerY = capsuleCollider.bounds.center.y;
 
         topBoundary = capsuleCollider.bounds.max.y;
         bottomBoundary = capsuleCollider.bounds.min.y;
@@ -320,17 +320,17 @@ namespace Base
         subBoxSizeX = capsuleCollider.bounds.size.x * 4.0f / 5.0f;
         subBoxSizeY = capsuleCollider.bounds.size.y * 4.0f / 5.0f;
 
-        collidingUp = (Physics2D.BoxCast(new Vector2(holderX, topBoundary + collideBoxOffset),
+        collidingUp = (Physics2D.BoxCast(new Vector2(centerX, topBoundary + collideBoxOffset),
                            new Vector2(subBoxSizeX, collideBoxSize),
                            0, Vector2.up, 0, collideLayerMask)) ? true : false;
-        collidingDown = (Physics2D.BoxCast(new Vector2(holderX, bottomBoundary - collideBoxOffset),
+        collidingDown = (Physics2D.BoxCast(new Vector2(centerX, bottomBoundary - collideBoxOffset),
                            new Vector2(subBoxSizeX, collideBoxSize),
                            0, Vector2.down, 0, collideLayerMask)) ? true : false;
 
-        collidingRight = (Physics2D.BoxCast(new Vector2(rightBoundary + collideBoxOffset, holderY),
+        collidingRight = (Physics2D.BoxCast(new Vector2(rightBoundary + collideBoxOffset, centerY),
                            new Vector2(collideBoxSize, subBoxSizeY),
                            0, Vector2.right, 0, collideLayerMask)) ? true : false;
-        collidingLeft = (Physics2D.BoxCast(new Vector2(leftBoundary - collideBoxOffset, holderY),
+        collidingLeft = (Physics2D.BoxCast(new Vector2(leftBoundary - collideBoxOffset, centerY),
                            new Vector2(collideBoxSize, subBoxSizeY),
                            0, Vector2.left, 0, collideLayerMask)) ? true : false;
       }
@@ -366,9 +366,9 @@ namespace Base
       if (boxColl != null)
       {
 
-        float holderX, holderY, topBoundary, rightBoundary, leftBoundary, bottomBoundary, subBoxSizeX, subBoxSizeY;
-        holderX = boxColl.bounds.center.x;
-        holderY = boxColl.bounds.center.y;
+        float centerX, centerY, topBoundary, rightBoundary, leftBoundary, bottomBoundary, subBoxSizeX, subBoxSizeY;
+        centerX = boxColl.bounds.center.x;
+        centerY = boxColl.bounds.center.y;
 
         topBoundary = boxColl.bounds.max.y;
 
@@ -381,22 +381,22 @@ namespace Base
 
         Gizmos.DrawWireCube(boxColl.bounds.center, new Vector3(boxColl.bounds.size.x, boxColl.bounds.size.y, 0.01f));
         Gizmos.color = Color.green;
-        Gizmos.DrawWireCube(new Vector2(holderX, topBoundary + collideBoxOffset),
+        Gizmos.DrawWireCube(new Vector2(centerX, topBoundary + collideBoxOffset),
                             new Vector2(subBoxSizeX, collideBoxSize));
-        Gizmos.DrawWireCube(new Vector2(holderX, bottomBoundary - collideBoxOffset),
+        Gizmos.DrawWireCube(new Vector2(centerX, bottomBoundary - collideBoxOffset),
                             new Vector2(subBoxSizeX, collideBoxSize));
-        Gizmos.DrawWireCube(new Vector2(rightBoundary + collideBoxOffset, holderY),
+        Gizmos.DrawWireCube(new Vector2(rightBoundary + collideBoxOffset, centerY),
                             new Vector2(collideBoxSize, subBoxSizeY));
-        Gizmos.DrawWireCube(new Vector2(leftBoundary - collideBoxOffset, holderY),
+        Gizmos.DrawWireCube(new Vector2(leftBoundary - collideBoxOffset, centerY),
                             new Vector2(collideBoxSize, subBoxSizeY));
       }
       CircleCollider2D circColl = GetComponent<CircleCollider2D>();
       if (circColl != null)
       {
 
-        float holderX, holderY, topBoundary, rightBoundary, leftBoundary, bottomBoundary, subBoxSizeX, subBoxSizeY;
-        holderX = circColl.bounds.center.x;
-        holderY = circColl.bounds.center.y;
+        float centerX, centerY, topBoundary, rightBoundary, leftBoundary, bottomBoundary, subBoxSizeX, subBoxSizeY;
+        centerX = circColl.bounds.center.x;
+        centerY = circColl.bounds.center.y;
 
         topBoundary = circColl.bounds.max.y;
 
@@ -409,13 +409,13 @@ namespace Base
 
         Gizmos.DrawWireCube(circColl.bounds.center, new Vector3(circColl.bounds.size.x, circColl.bounds.size.y, 0.01f));
         Gizmos.color = Color.green;
-        Gizmos.DrawWireCube(new Vector2(holderX, topBoundary + collideBoxOffset),
+        Gizmos.DrawWireCube(new Vector2(centerX, topBoundary + collideBoxOffset),
                             new Vector2(subBoxSizeX, collideBoxSize));
-        Gizmos.DrawWireCube(new Vector2(holderX, bottomBoundary - collideBoxOffset),
+        Gizmos.DrawWireCube(new Vector2(centerX, bottomBoundary - collideBoxOffset),
                             new Vector2(subBoxSizeX, collideBoxSize));
-        Gizmos.DrawWireCube(new Vector2(rightBoundary + collideBoxOffset, holderY),
+        Gizmos.DrawWireCube(new Vector2(rightBoundary + collideBoxOffset, centerY),
                             new Vector2(collideBoxSize, subBoxSizeY));
-        Gizmos.DrawWireCube(new Vector2(leftBoundary - collideBoxOffset, holderY),
+        Gizmos.DrawWireCube(new Vector2(leftBoundary - collideBoxOffset, centerY),
                             new Vector2(collideBoxSize, subBoxSizeY));
       }
     }

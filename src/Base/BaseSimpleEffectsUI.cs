@@ -252,9 +252,9 @@ namespace Base
 					}
 					else
 					{
-						Vector2 b = ((useScaledTime) ? Time.deltaTime : Time.unscaledDeltaTime) * (originalScale / 8 / (time / 2));
+						Vector2 step = ((useScaledTime) ? Time.deltaTime : Time.unscaledDeltaTime) * (originalScale / 8 / (time / 2));
 						
-						rectTransform.localScale = new Vector3(rectTransform.localScale.x + ((first) ? b.x : -b.x), rectTransform.localScale.y + ((first) ? b.y : -b.y), rectTransform.localScale.z);
+						rectTransform.localScale = new Vector3(rectTransform.localScale.x + ((first) ? step.x : -step.x), rectTransform.localScale.y + ((first) ? step.y : -step.y), rectTransform.localScale.z);
 					}
 					break;
 				case EffectUIType.shake:

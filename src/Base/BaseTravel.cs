@@ -82,13 +82,13 @@ namespace Base
 		{
 			onTheMove = true;
 			Vector3 dir = new Vector3 (pos.x - transform.position.x,  pos.y - transform.position.y, pos.z - transform.position.z);
-			float dist = dir.magnitude / speed;
+			float time = dir.magnitude / speed;
 			
 			speedX = speed * dir.normalized.x;
 			speedY = speed * dir.normalized.y; 
 			speedZ = speed * dir.normalized.z; 
 			
-			totalTime = Mathf.Max (dist, float.Epsilon);
+			totalTime = Mathf.Max (time, float.Epsilon);
 			currentTime = 0;
 			target = null;
 			endFunc = endFunction;

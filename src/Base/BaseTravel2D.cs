@@ -46,20 +46,20 @@ public class BaseTravel2D : BaseMonoBehaviour {
             // is followed.
             if (this.target != null) {
                 //Kierunek pozycji docelowej
-                Vector2 playerDir = new Vector2(this.target.transform.position.x - this.transform.position.x, this.target.transform.position.y - this.transform.position.y);
+                Vector2 dir = new Vector2(this.target.transform.position.x - this.transform.position.x, this.target.transform.position.y - this.transform.position.y);
                 if (this.totalTime == 0) {
                     // Steps speed*deltaTime along the unit direction, at most up to the target; for
                     // example, speed 4 at 0.02 s per frame moves 0.08 units.
-                    float move = Mathf.Min(this.speed * step, playerDir.magnitude);
-                    SetPosXY(this.transform.position.x + move * playerDir.normalized.x,
-                        this.transform.position.y + move * playerDir.normalized.y, false);
+                    float move = Mathf.Min(this.speed * step, dir.magnitude);
+                    SetPosXY(this.transform.position.x + move * dir.normalized.x,
+                        this.transform.position.y + move * dir.normalized.y, false);
                     if (Vector2.Distance(this.transform.position, this.target.transform.position) < 0.1f) {
                         this.EndTravel();
                     }
                 } else {
                     //Wyznaczanie speedX i speedY co klatę, żeby zawsze dostosowało się do target.
-                    this.speedX = playerDir.x / Mathf.Max(this.totalTime - this.currentTime + step, step);
-                    this.speedY = playerDir.y / Mathf.Max(this.totalTime - this.currentTime + step, step);
+                    this.speedX = dir.x / Mathf.Max(this.totalTime - this.currentTime + step, step);
+                    this.speedY = dir.y / Mathf.Max(this.totalTime - this.currentTime + step, step);
                     this.SetPosXY(this.transform.position.x + this.speedX * step,
                         this.transform.position.y + this.speedY * step, false);
                     if (this.currentTime >= this.totalTime) {
@@ -103,12 +103,12 @@ public class BaseTravel2D : BaseMonoBehaviour {
 
     public virtual void ToPositionWithSpeed(Vector2 pos, float speed, Action endFunction = null) {
         this.onTheMove = true;
-        Vector2 playerDir = new Vector2(pos.x - this.transform.position.x, pos.y - this.transform.position.y);
+        Vector2 dir = new Vector2(pos.x - this.transform.position.x, pos.y - this.transform.position.y);
         // Example: from (0,0) to (3,4) at speed 2 the distance is 5, so totalTime is 2.5 s with
         // velocity (1.2, 1.6); travel ends by elapsed time, not by checking the position.
-        float time = playerDir.magnitude / speed;
-        this.speedX = speed * playerDir.normalized.x;
-        this.speedY = speed * playerDir.normalized.y;
+        float time = dir.magnitude / speed;
+        this.speedX = speed * dir.normalized.x;
+        this.speedY = speed * dir.normalized.y;
         // No distance still ends, on the next frame: a totalTime of 0 would never end.
         this.totalTime = Mathf.Max(time, float.Epsilon);
         this.target = null;
@@ -127,12 +127,12 @@ public class BaseTravel2D : BaseMonoBehaviour {
 
     public virtual void ToPositionInTime(Vector2 pos, float time, Action endFunction = null) {
         this.onTheMove = true;
-        Vector2 playerDir = new Vector2(pos.x - this.transform.position.x, pos.y - this.transform.position.y);
+        Vector2 dir = new Vector2(pos.x - this.transform.position.x, pos.y - this.transform.position.y);
         // Same result as ToPositionWithSpeed but derived from time: a point (3,4) away in 2 s
         // gives speed 2.5 and velocity (1.5, 2).
-        float speed = playerDir.magnitude / time;
-        this.speedX = speed * playerDir.normalized.x;
-        this.speedY = speed * playerDir.normalized.y;
+        float speed = dir.magnitude / time;
+        this.speedX = speed * dir.normalized.x;
+        this.speedY = speed * dir.normalized.y;
         this.totalTime = time;
         this.target = null;
         this.currentTime = 0f;
